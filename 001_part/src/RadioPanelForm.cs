@@ -756,7 +756,7 @@ public sealed class RadioPanelForm : Form
     /// </summary>
     private void dpDisplayPanel_Click(object sender, EventArgs e)
     {
-        OptionsDialog optionsDialog = new OptionsDialog();
+        SettingsForm optionsDialog = new SettingsForm();
         optionsDialog.ShowDialog();
         optionsDialog.Dispose();
         instrumentEvents();

@@ -390,7 +390,7 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
     //======================================================================
     private void contextMenuStrip_setupMenu_saveIni(object sender, EventArgs e)
     {
-        SettingsDialog setupWindow = new SettingsDialog();
+        InstrumentSelectForm setupWindow = new InstrumentSelectForm();
         setupWindow.ShowDialog();
         setupWindow.Dispose();
         // Reloads settings after the modal dialog closes, so changes take effect on the next read
