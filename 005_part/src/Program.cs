@@ -12,6 +12,6 @@ internal static class Program
 		Application.EnableVisualStyles();
 		// This must run before any window exists, or it throws.
 		Application.SetCompatibleTextRenderingDefault(false);
-		Application.Run(new MainForm());
+		Application.Run(new InstrumentPanel());
 	}
 }
