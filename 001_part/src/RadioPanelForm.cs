@@ -451,7 +451,7 @@ public sealed class RadioPanelForm : Form
             }
             else if (iIncrementDirection == 17)
             {
-                iIncrementDirection = 0;
+                iIncrementDirection = 2;
             }
         }
         str1 = iIncrementDirection.ToString("00");
@@ -540,11 +540,11 @@ public sealed class RadioPanelForm : Form
             objBezel.Visible = InstrumentSettings.showBezel;
             if (objBezel.Visible == true)
             {
-                dpBezel.Text = "Show Bezel";
+                dpBezel.Text = "Hide Bezel";
             }
             else
             {
-                dpBezel.Text = "Hide Bezel";
+                dpBezel.Text = "Show Bezel";
             }
             dpBezel.Checked = false;
         }
@@ -719,7 +719,7 @@ public sealed class RadioPanelForm : Form
             else if (Button == "PANEL_ADF_50_INCR" & iInstNumber == 1 | Button == "PANEL_ADF_50_INCR_2" & iInstNumber == 2)
             {
                 // The high pair cycles between 02 and 17. Going down from 02 gives 17, and going
-                // up from 17 gives 00.
+                // up from 17 gives 02.
                 iIncrementDirection = Convert.ToInt32(str1);
                 if (iIncrementDirection > 2)
                 {
@@ -742,7 +742,7 @@ public sealed class RadioPanelForm : Form
                 }
                 else if (iIncrementDirection == 17)
                 {
-                    iIncrementDirection = 0;
+                    iIncrementDirection = 2;
                 }
                 str1 = iIncrementDirection.ToString("00");
                 iAdfStby50.Value = double.Parse(str1 + str2);

@@ -456,11 +456,11 @@ public sealed class InstrumentPanel : Form {
             alt_lowlight_group.Visible = InstrumentSettings.showBezel;
             if (alt_lowlight_group.Visible)
             {
-                showBezelToolStripMenuItem.Text = Constants.SHOW_BEZEL_TEXT;
+                showBezelToolStripMenuItem.Text = Constants.HIDE_BEZEL_TEXT;
             }
             else
             {
-                showBezelToolStripMenuItem.Text = Constants.HIDE_BEZEL_TEXT;
+                showBezelToolStripMenuItem.Text = Constants.SHOW_BEZEL_TEXT;
             }
             showBezelToolStripMenuItem.Checked = false;
         }
@@ -651,11 +651,11 @@ public sealed class InstrumentPanel : Form {
 	{
         // CheckOnClick has already flipped Checked by the time Click runs, so these branches test
         // the new state.
-        if (showBezelToolStripMenuItem.Checked && showBezelToolStripMenuItem.Text == Constants.SHOW_BEZEL_TEXT)
+        if (showBezelToolStripMenuItem.Checked && showBezelToolStripMenuItem.Text == Constants.HIDE_BEZEL_TEXT)
         {
             IniFiles.WriteInstrumentIni(Constants.SECTION_BEZEL, Constants.BEZEL_SHOW_KEY, false.ToString());
         }
-        else if (showBezelToolStripMenuItem.Checked && showBezelToolStripMenuItem.Text == Constants.HIDE_BEZEL_TEXT)
+        else if (showBezelToolStripMenuItem.Checked && showBezelToolStripMenuItem.Text == Constants.SHOW_BEZEL_TEXT)
         {
             IniFiles.WriteInstrumentIni(Constants.SECTION_BEZEL, Constants.BEZEL_SHOW_KEY, true.ToString());
         }
