@@ -105,11 +105,7 @@ public abstract class Harness : IDisposable
     protected static void Pump(int milliseconds)
     {
         Stopwatch clock = Stopwatch.StartNew();
-        while (clock.ElapsedMilliseconds < milliseconds)
-        {
-            Application.DoEvents();
-            Thread.Sleep(10);
-        }
+        Until(() => clock.ElapsedMilliseconds >= milliseconds, milliseconds + 5000);
     }
 
     protected static T Start<T>() where T : Form, new()
