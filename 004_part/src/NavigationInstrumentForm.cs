@@ -65,6 +65,7 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
         if (commandLineArgs.Length >= 12)
         {
             StartUp.parseCommandLine(commandLineArgs);
+            stepCount = InstrumentSettings.defaultStepping;
             ApplicationSettings.iniPathInstrument = ApplicationSettings.dataFilePath + "ElectronicHorizontalSituationIndicator_" + InstrumentSettings.panelName + "_" + InstrumentSettings.instrumentNumber + ".ini";
             // Close is hidden when launched with panel arguments.
             contextMenuStrip_toolStripMenuItem_closeInstrument.Visible = false;
@@ -1346,8 +1347,8 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
     public string[] commandLineArgs = Environment.GetCommandLineArgs();
     private double imageScale = 1;
     /// <summary>
-    /// Read once at construction. If it is zero or negative, the counters never exceed 0 and the
-    /// needles never move.
+    /// Set at construction, from the host's default stepping when one is given. If it is zero or
+    /// negative, the counters never exceed 0 and the needles never move.
     /// </summary>
     private int stepCount = InstrumentSettings.defaultStepping;
     private bool hideToSimulator = true;

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using MemoryMap;
 using PerpetuumSoft.Instrumentation.Model;
 using Utility;
@@ -107,5 +110,40 @@ public sealed class EhsiTests : Harness
             Until(() => !hsi.Visible);
             form.Close();
         });
+    }
+
+    /// <summary>
+    /// A host start with default stepping 1 brings the course to the simulator's in one step, so
+    /// a press a while later sends the next whole degree.
+    /// </summary>
+    [Fact]
+    public void HostDefaultSteppingTakesEffect()
+    {
+        Power(1, 0);
+        HSIData.data.CRSPilot = 100;
+        HSIData.write();
+        string arguments = string.Join(" ", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EhsiInstrument.exe"), "Cockpit 1 127.0.0.1", InstrumentSettings.interfacePortNumber, folder, "False True Off False 100 1");
+        using (Process ehsi = Process.Start(new ProcessStartInfo("mono", arguments) { UseShellExecute = false }))
+        {
+            try
+            {
+                foreach (int wait in new[] { 20000, 5000 })
+                {
+                    Thread.Sleep(1000);
+                    status.Messages.Clear();
+                    ButtonData.data.ButtonPressed = "520904921";
+                    ButtonData.write();
+                    Assert.True(SpinWait.SpinUntil(() => status.Read().Count > 0, wait));
+                }
+                Assert.Equal("520906522101", status.Last());
+            }
+            finally
+            {
+                if (!ehsi.HasExited)
+                {
+                    ehsi.Kill();
+                }
+            }
+        }
     }
 }
