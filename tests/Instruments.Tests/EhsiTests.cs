@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using MemoryMap;
@@ -122,28 +120,17 @@ public sealed class EhsiTests : Harness
         Power(1, 0);
         HSIData.data.CRSPilot = 100;
         HSIData.write();
-        string arguments = string.Join(" ", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EhsiInstrument.exe"), "Cockpit 1 127.0.0.1", InstrumentSettings.interfacePortNumber, folder, "False True Off False 100 1");
-        using (Process ehsi = Process.Start(new ProcessStartInfo("mono", arguments) { UseShellExecute = false }))
+        WhileRunning("EhsiInstrument.exe", string.Join(" ", "Cockpit 1 127.0.0.1", InstrumentSettings.interfacePortNumber, folder, "False True Off False 100 1"), () =>
         {
-            try
+            foreach (int wait in new[] { 20000, 5000 })
             {
-                foreach (int wait in new[] { 20000, 5000 })
-                {
-                    Thread.Sleep(1000);
-                    status.Messages.Clear();
-                    ButtonData.data.ButtonPressed = "520904921";
-                    ButtonData.write();
-                    Assert.True(SpinWait.SpinUntil(() => status.Read().Count > 0, wait));
-                }
-                Assert.Equal("520906522101", status.Last());
+                Thread.Sleep(1000);
+                status.Messages.Clear();
+                ButtonData.data.ButtonPressed = "520904921";
+                ButtonData.write();
+                Assert.True(SpinWait.SpinUntil(() => status.Read().Count > 0, wait));
             }
-            finally
-            {
-                if (!ehsi.HasExited)
-                {
-                    ehsi.Kill();
-                }
-            }
-        }
+            Assert.Equal("520906522101", status.Last());
+        });
     }
 }

@@ -141,6 +141,28 @@ public abstract class Harness : IDisposable
         Call(WidgetOf(form), "OnMouseUp", e);
     }
 
+    /// <summary>
+    /// Runs body while the program from the test's folder runs under Mono with the arguments,
+    /// as a host panel starts it; the program is ended after.
+    /// </summary>
+    protected static void WhileRunning(string program, string arguments, Action body)
+    {
+        using (Process process = Process.Start(new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, program) + " " + arguments) { UseShellExecute = false }))
+        {
+            try
+            {
+                body();
+            }
+            finally
+            {
+                if (!process.HasExited)
+                {
+                    process.Kill();
+                }
+            }
+        }
+    }
+
     protected static ToolStripMenuItem MenuItem(Form form, string name)
     {
         return Field<ToolStripMenuItem>(form, name);

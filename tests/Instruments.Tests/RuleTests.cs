@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -75,33 +74,22 @@ public sealed class RuleTests : Harness
             RadioData.write();
             ButtonData.data.ButtonPressed = "PANEL_ADF_50_DECR_2";
             ButtonData.write();
-            string arguments = string.Join(" ", Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "RadioAdfInstrument.exe"), "Cockpit 2 127.0.0.1", port, folder.TrimEnd('/'), "False True Off False 100 10");
-            using (Process adf = Process.Start(new ProcessStartInfo("mono", arguments) { UseShellExecute = false }))
+            WhileRunning("RadioAdfInstrument.exe", string.Join(" ", "Cockpit 2 127.0.0.1", port, folder.TrimEnd('/'), "False True Off False 100 10"), () =>
             {
-                try
+                IPEndPoint from = null;
+                string message;
+                do
                 {
-                    IPEndPoint from = null;
-                    string message;
-                    do
-                    {
-                        message = Encoding.ASCII.GetString(host.Receive(ref from));
-                    }
-                    while (message.StartsWith("PANEL_ADF_FUEL_SEL"));
-                    Assert.Equal("PANEL_ADF_STANDBY 0250", message);
-                    Assert.True(SpinWait.SpinUntil(() =>
-                    {
-                        ButtonData.read();
-                        return ButtonData.data.ButtonPressed == "";
-                    }, 5000));
+                    message = Encoding.ASCII.GetString(host.Receive(ref from));
                 }
-                finally
+                while (message.StartsWith("PANEL_ADF_FUEL_SEL"));
+                Assert.Equal("PANEL_ADF_STANDBY 0250", message);
+                Assert.True(SpinWait.SpinUntil(() =>
                 {
-                    if (!adf.HasExited)
-                    {
-                        adf.Kill();
-                    }
-                }
-            }
+                    ButtonData.read();
+                    return ButtonData.data.ButtonPressed == "";
+                }, 5000));
+            });
         }
     }
 }
