@@ -327,7 +327,8 @@ public sealed class InstrumentPanel : Form {
         prevCodeDegreesValue = currentCodeDegreesValue;
         // This relies on each digit slider printing as exactly one character. The first two
         // characters are the left digit pair, for example 1,2,0,0 gives "1200", then "12", and one
-        // step down gives 11. The pair wraps from 0 to 77 and from 77 to 0.
+        // step down gives 11. Each digit runs from 0 to 7, so 10 steps down to 07 and 07 up
+        // to 10. The pair wraps from 0 to 77 and from 77 to 0.
         string strNeedleValue = (sliderA.Value.ToString() + sliderB.Value.ToString() + sliderC.Value.ToString() + sliderD.Value.ToString()).Substring(0, 2);
         int needleValue = Convert.ToInt32(strNeedleValue);
         if (command == Constants.DECREMENT_LEFT)
@@ -335,7 +336,7 @@ public sealed class InstrumentPanel : Form {
 
             if (needleValue > 0)
             {
-                needleValue -= 1;
+                needleValue -= needleValue % 10 == 0 ? 3 : 1;
             }else if (needleValue == 0)
             {
                 needleValue = 77;
@@ -345,7 +346,7 @@ public sealed class InstrumentPanel : Form {
         {
             if (needleValue < 77)
             {
-                needleValue += 1;
+                needleValue += needleValue % 10 == 7 ? 3 : 1;
             }
             else if (needleValue == 77)
             {
@@ -393,7 +394,7 @@ public sealed class InstrumentPanel : Form {
 
             if (needleValue > 0)
             {
-                needleValue -= 1;
+                needleValue -= needleValue % 10 == 0 ? 3 : 1;
             }
             else if (needleValue == 0)
             {
@@ -404,7 +405,7 @@ public sealed class InstrumentPanel : Form {
         {
             if (needleValue < 77)
             {
-                needleValue += 1;
+                needleValue += needleValue % 10 == 7 ? 3 : 1;
             }
             else if (needleValue == 77)
             {
@@ -792,7 +793,7 @@ public sealed class InstrumentPanel : Form {
                 int needleValue = Convert.ToInt32(strNeedleValue);
                 if (needleValue < 77)
                 {
-                    needleValue += 1;
+                    needleValue += needleValue % 10 == 7 ? 3 : 1;
                 }
                 else if (needleValue == 77)
                 {
@@ -817,7 +818,7 @@ public sealed class InstrumentPanel : Form {
                 int needleValue = Convert.ToInt32(strNeedleValue);
                 if (needleValue > 0)
                 {
-                    needleValue -= 1;
+                    needleValue -= needleValue % 10 == 0 ? 3 : 1;
                 }
                 else if (needleValue == 0)
                 {
@@ -842,7 +843,7 @@ public sealed class InstrumentPanel : Form {
                 int needleValue = Convert.ToInt32(strNeedleValue);
                 if (needleValue < 77)
                 {
-                    needleValue += 1;
+                    needleValue += needleValue % 10 == 7 ? 3 : 1;
                 }
                 else if (needleValue == 77)
                 {
@@ -867,7 +868,7 @@ public sealed class InstrumentPanel : Form {
                 int needleValue = Convert.ToInt32(strNeedleValue);
                 if (needleValue > 0)
                 {
-                    needleValue -= 1;
+                    needleValue -= needleValue % 10 == 0 ? 3 : 1;
                 }
                 else if (needleValue == 0)
                 {

@@ -55,6 +55,13 @@ public sealed class TransponderTests : Harness
             Assert.Equal("squawk 7600", commands.Last());
             Click(form, 150, 220);
             Assert.Equal("squawk 7677", commands.Last());
+            RadioData.data.XPNDR = 1007;
+            RadioData.write();
+            Until(() => Code(form) == "1007");
+            Click(form, 30, 220);
+            Assert.Equal("squawk 0707", commands.Last());
+            Click(form, 220, 220);
+            Assert.Equal("squawk 0710", commands.Last());
             Power(0);
             Until(() => Element<Group>(form, Constants.XPDR_GROUP_VFRHIGHLIGHT).Visible);
             int sent = commands.Read().Count;
@@ -101,11 +108,11 @@ public sealed class TransponderTests : Harness
     {
         OnUiThread(() =>
         {
-            RadioData.data.XPNDR = 1200;
+            RadioData.data.XPNDR = 700;
             RadioData.write();
             Power(1);
             InstrumentPanel form = Start<InstrumentPanel>();
-            Until(() => Code(form) == "1200");
+            Until(() => Code(form) == "0700");
             List<double> leftPair = new List<double>();
             Element<Slider>(form, "B").ValueChanged += (s, e) => leftPair.Add(Value(form, "B"));
             foreach (string button in new[] { Constants.XPDR_SYS_LTS, Constants.XPDR_SLIDER_B_LOCK, "PANEL_ADF_ACT_STB" })
@@ -115,7 +122,7 @@ public sealed class TransponderTests : Harness
                 Pump(400);
             }
             Assert.Equal(new[] { "test" }, commands.Read());
-            Assert.Equal(3, leftPair[0]);
+            Assert.Equal(0, leftPair[0]);
             ButtonData.read();
             Assert.Equal("PANEL_ADF_ACT_STB", ButtonData.data.ButtonPressed);
             form.Close();
