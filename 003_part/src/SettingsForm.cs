@@ -80,10 +80,10 @@ public sealed class SettingsForm : System.Windows.Forms.Form
 	}
 
 	/// <summary>
-	/// Activated also fires when focus returns, such as after the info dialog closes, so unsaved
-	/// edits are reloaded from file.
+	/// Loads once, when the dialog is first shown, so edits survive a return of focus, such as
+	/// after the info dialog closes, until OK stores them.
 	/// </summary>
-	private void SettingsForm_Activated(object sender, System.EventArgs e)
+	private void SettingsForm_Load(object sender, System.EventArgs e)
 	{
 		LoadSettings();
 	}
@@ -238,7 +238,7 @@ public sealed class SettingsForm : System.Windows.Forms.Form
 		base.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 		Text = v.dt(586873885);
 		base.TopMost = true;
-		base.Activated += new System.EventHandler(SettingsForm_Activated);
+		base.Load += new System.EventHandler(SettingsForm_Load);
 		selectionGroupBox.ResumeLayout(false);
 		selectionGroupBox.PerformLayout();
 		optionsGroupBox.ResumeLayout(false);

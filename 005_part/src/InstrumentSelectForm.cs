@@ -49,10 +49,10 @@ public sealed class InstrumentSelectForm : System.Windows.Forms.Form
 	}
 
 	/// <summary>
-	/// This reloads on every activation, so an unsaved combo choice reverts whenever the dialog
-	/// regains focus.
+	/// This loads once, when the dialog is first shown, so a combo choice survives a return of
+	/// focus until OK stores it.
 	/// </summary>
-	private void InstrumentSelectForm_Activated(object sender, EventArgs e)
+	private void InstrumentSelectForm_Load(object sender, EventArgs e)
 	{
 		LoadSelection();
 	}
@@ -128,7 +128,7 @@ public sealed class InstrumentSelectForm : System.Windows.Forms.Form
 		base.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 		base.Text = StringTable.ai(-703721913);
 		base.TopMost = true;
-		base.Activated += new EventHandler(InstrumentSelectForm_Activated);
+		base.Load += new EventHandler(InstrumentSelectForm_Load);
 		instrumentGroupBox.ResumeLayout(false);
 		this.ResumeLayout(false);
 	}

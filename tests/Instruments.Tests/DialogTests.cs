@@ -35,6 +35,7 @@ public sealed class DialogTests : Harness
             WhenShown<ChildDialog>(info => informed = Field<Label>(info, "infoLabel").Text != "");
             Field<Button>(dialog, "infoButton").PerformClick();
             Assert.True(informed);
+            Call(dialog, "OnActivated", EventArgs.Empty);
             Field<Button>(dialog, "okButton").PerformClick();
             dialog = Open<SettingsForm>();
             Assert.Equal(new[] { 5, 7, 0 }, Choices(dialog));
@@ -55,6 +56,7 @@ public sealed class DialogTests : Harness
             InstrumentSelectForm dialog = Open<InstrumentSelectForm>();
             Assert.Equal(0, Field<ComboBox>(dialog, "instrumentComboBox").SelectedIndex);
             Field<ComboBox>(dialog, "instrumentComboBox").SelectedIndex = 1;
+            Call(dialog, "OnActivated", EventArgs.Empty);
             Field<Button>(dialog, "okButton").PerformClick();
             dialog = Open<InstrumentSelectForm>();
             Assert.Equal(1, Field<ComboBox>(dialog, "instrumentComboBox").SelectedIndex);
