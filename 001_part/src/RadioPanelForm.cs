@@ -76,6 +76,7 @@ public sealed class RadioPanelForm : Form
             if (InstrumentSettings.lockInstrument)
             {
                 this.indicatorWidget1.ContextMenu = null;
+                blnWindowPos = true;
             }
         }
         else
@@ -190,7 +191,7 @@ public sealed class RadioPanelForm : Form
             }
             else
             {
-                blnWindowPos = false;
+                blnWindowPos = InstrumentSettings.lockInstrument;
             }
             this.dpTransparency.Checked = blnWindowPos;
             if (IniFiles.ReadInstrumentIni("WindowScale", "ScaleValue") != null)

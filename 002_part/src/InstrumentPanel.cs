@@ -82,6 +82,7 @@ public sealed class InstrumentPanel : Form {
                 // This only clears the ContextMenu property. The ContextMenuStrip attached in
                 // InitializeComponent is removed in Load.
                 indicatorWidget.ContextMenu = null;
+                locked = true;
             }
         }
         else
@@ -200,7 +201,7 @@ public sealed class InstrumentPanel : Form {
             }
             else
             {
-                this.locked = false;
+                this.locked = InstrumentSettings.lockInstrument;
             }
 
             // Setting Checked here also raises CheckedChanged, so a restored lock disables the

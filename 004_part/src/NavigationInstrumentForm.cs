@@ -83,6 +83,7 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
                 // A locked instrument gets no menu, so lock, scale reset and setup cannot be
                 // reached.
                 widget_ehsi.ContextMenu = null;
+                panelLocked = true;
             }
         }
         else
@@ -216,8 +217,7 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
             if (IniFiles.ReadInstrumentIni(StringTable.ao(520906417), StringTable.ao(520906306)) != null)
             {
                 panelLocked = Boolean.Parse(IniFiles.ReadInstrumentIni(StringTable.ao(520906417), StringTable.ao(520906306)));
-                // The command-line lock setting overrides the saved lock whenever a saved value
-                // exists.
+                // The command-line lock setting overrides the saved lock.
                 if (InstrumentSettings.lockInstrument)
                 {
                     panelLocked = true;
@@ -225,7 +225,7 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
             }
             else
             {
-                panelLocked = false;
+                panelLocked = InstrumentSettings.lockInstrument;
             }
 
             contextMenuStrip_toolStripMenuItem_panelLock.Checked = panelLocked;
