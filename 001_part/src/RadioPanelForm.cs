@@ -923,7 +923,8 @@ public sealed class RadioPanelForm : Form
     }
 
     /// <summary>
-    /// Over a knob or the arrow, the context menu is removed so a right click does not open it.
+    /// Over a knob or the arrow, the widget's context menu is removed so a right click does not
+    /// open it. A locked instrument keeps none, as Load leaves it.
     /// </summary>
     private void indicatorWidget1_MouseMove(object sender, MouseEventArgs e)
     {
@@ -931,10 +932,10 @@ public sealed class RadioPanelForm : Form
         if (string.Compare(element.Name, "black_circle_left") == 0 || string.Compare(element.Name, "black_circle_right") == 0 || string.Compare(element.Name, "black_arrow") == 0)
         {
             this.Cursor = Cursors.Hand;
-            this.ContextMenuStrip = null;
+            indicatorWidget1.ContextMenuStrip = null;
             return;
         }
-        this.ContextMenuStrip = this.contextMenuStrip1;
+        indicatorWidget1.ContextMenuStrip = InstrumentSettings.lockInstrument ? null : this.contextMenuStrip1;
         this.Cursor = Cursors.Default;
     }
 
