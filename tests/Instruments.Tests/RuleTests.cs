@@ -33,6 +33,11 @@ public sealed class RuleTests : Harness
             Assert.True(Element<Group>(form, Constants.XPDR_GROUP_ALTLOWLIGHT).Visible);
             Assert.Equal(Constants.HIDE_BEZEL_TEXT, MenuItem(form, "showBezelToolStripMenuItem").Text);
             form.Close();
+            RadioPanelForm radio = Start<RadioPanelForm>();
+            Assert.Equal("Hide Bezel", MenuItem(radio, "dpBezel").Text);
+            MenuItem(radio, "dpBezel").PerformClick();
+            Assert.False(Element<Group>(radio, "Bezel").Visible);
+            radio.Close();
         });
     }
 
