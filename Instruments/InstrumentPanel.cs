@@ -29,10 +29,10 @@ public sealed class InstrumentPanel : Form {
 	private Slider sliderDegrees = null;
 	private Joint jointTens = null;
 	private Slider sliderTens = null;
-	private Group alt_lowlight_group = null;
+	private Group bezelGroup = null;
 	private Group alt_highlight_group = null;
 	private Group vfr_lowlight_group = null;
-	private Group vfr_highlight_group = null;
+	private Group powerOffGroup = null;
     private bool mouseDown = false;
     /// <summary>
     /// Both start at 0, so the first knob move is measured from 0.
@@ -54,9 +54,9 @@ public sealed class InstrumentPanel : Form {
     private ToolStripMenuItem lockedToolStripMenuItem;
     private ToolStripMenuItem showBezelToolStripMenuItem;
     private ToolStripSeparator toolStripSeparator2;
-    private ToolStripMenuItem setCodeManuallyToolStripMenuItem;
+    private ToolStripMenuItem resetSizeToolStripMenuItem;
     private ToolStripSeparator toolStripSeparator1;
-    private ToolStripMenuItem sendButtonToolStripMenuItem1;
+    private ToolStripMenuItem exitToolStripMenuItem;
     #endregion
 
 	public InstrumentPanel()
@@ -69,7 +69,7 @@ public sealed class InstrumentPanel : Form {
         
             StartUp.parseCommandLine(commandLineArgs);
             ApplicationSettings.iniPathInstrument = ApplicationSettings.dataFilePath + "\\" + InstrumentSettings.panelName + "\\" + InstrumentSettings.instrumentNumber + "\\XpdrInstrument.ini";
-            sendButtonToolStripMenuItem1.Visible = false;
+            exitToolStripMenuItem.Visible = false;
             toolStripSeparator1.Visible = false;
 
             //settup transponder ACF
@@ -101,11 +101,11 @@ public sealed class InstrumentPanel : Form {
         {
             Timer stopTimer = new Timer();
             stopTimer.Tick += new EventHandler(stopTimer_Tick);
-            stopTimer.Interval = (1000) * (60) * (10); // 10 minutes
+            stopTimer.Interval = 1000 * 60 * 10; // 10 minutes
             stopTimer.Enabled = true;
         
         }
-        indicatorWidget.MouseWheel += new MouseEventHandler(MainForm_MouseWheel);
+        indicatorWidget.MouseWheel += new MouseEventHandler(InstrumentPanel_MouseWheel);
 	}
     void stopTimer_Tick(object sender, EventArgs e)
     {
@@ -123,21 +123,21 @@ public sealed class InstrumentPanel : Form {
 		this.indicatorWidget.ZoomScale = Factor;
 	}
 	
-    private void MainForm_MouseWheel(Object sender, MouseEventArgs e)
+    private void InstrumentPanel_MouseWheel(Object sender, MouseEventArgs e)
     {
         // Wheel zoom applies only when unlocked.
         if (!locked)
         {
             // One wheel notch reports a delta of 120, which gives 120 / 1000 / 16 = 0.0075. That
             // is the same step as the + and - keys.
-            double zoomFactor = (double)(e.Delta) / 1000 / 16.0;
+            double zoomFactor = e.Delta / 1000.0 / 16.0;
             scaleFactorDouble += zoomFactor;
             setSize(scaleFactorDouble);
             svScale();
         }
     }
 
-    private void MainForm_KeyDown(object sender, KeyEventArgs e)
+    private void InstrumentPanel_KeyDown(object sender, KeyEventArgs e)
     {
         // Keys other than + and - leave the scale unchanged, but still resize and rewrite the ini.
         double zoomFactor = 0;
@@ -156,16 +156,14 @@ public sealed class InstrumentPanel : Form {
 		// The position is saved relative to the origin of the screen the form is on, together with
 		// that screen's index. This lets getPosition put the form back on the same monitor even
 		// when monitor origins differ.
-		int screenCount = Array.IndexOf(Screen.AllScreens, screen);
+		int screenNumber = Array.IndexOf(Screen.AllScreens, screen);
 		int screenX = screen.Bounds.X;
 		int screenY = screen.Bounds.Y;
-		int ZREF_SCREENXPOS = this.Location.X;
-		ZREF_SCREENXPOS -= screenX;
-		int ZREF_SCREENYPOS = this.Location.Y;
-		ZREF_SCREENYPOS -= screenY;
-		IniFiles.WriteInstrumentIni(Constants.SECTION_VALUES, Constants.SCREEN_NUMBER_KEY, screenCount.ToString());
-		IniFiles.WriteInstrumentIni(Constants.SECTION_VALUES, Constants.SCREEN_X_KEY, ZREF_SCREENXPOS.ToString());
-		IniFiles.WriteInstrumentIni(Constants.SECTION_VALUES, Constants.SCREEN_Y_KEY, ZREF_SCREENYPOS.ToString());
+		int xPosition = this.Location.X - screenX;
+		int yPosition = this.Location.Y - screenY;
+		IniFiles.WriteInstrumentIni(Constants.SECTION_VALUES, Constants.SCREEN_NUMBER_KEY, screenNumber.ToString());
+		IniFiles.WriteInstrumentIni(Constants.SECTION_VALUES, Constants.SCREEN_X_KEY, xPosition.ToString());
+		IniFiles.WriteInstrumentIni(Constants.SECTION_VALUES, Constants.SCREEN_Y_KEY, yPosition.ToString());
 		IniFiles.WriteInstrumentIni(Constants.SECTION_VALUES, Constants.INSTRUMENT_LOCKED_KEY, this.lockedToolStripMenuItem.Checked.ToString());
 		IniFiles.WriteInstrumentIni(Constants.SECTION_XPDR, Constants.SCALE_FACTOR_KEY, this.scaleFactorDouble.ToString());
 	}
@@ -177,21 +175,21 @@ public sealed class InstrumentPanel : Form {
         // runs either way, with scale 1 by default.
         if (IniFiles.ReadInstrumentIni(Constants.SECTION_VALUES, Constants.SCREEN_X_KEY) != null)
         {
-            int screenCount = 0;
+            int screenNumber = 0;
             if (IniFiles.ReadInstrumentIni(Constants.SECTION_VALUES, Constants.SCREEN_NUMBER_KEY) != null)
             {
-                screenCount = int.Parse(IniFiles.ReadInstrumentIni(Constants.SECTION_VALUES, Constants.SCREEN_NUMBER_KEY));
+                screenNumber = int.Parse(IniFiles.ReadInstrumentIni(Constants.SECTION_VALUES, Constants.SCREEN_NUMBER_KEY));
             }
             // A saved index past the current screen count falls back to the first screen. The
             // stored offsets are then applied to that screen instead.
-            if (screenCount > Screen.AllScreens.Count() - 1) { screenCount = 0; }
-            Screen screen = Screen.AllScreens[screenCount];
+            if (screenNumber > Screen.AllScreens.Count() - 1) { screenNumber = 0; }
+            Screen screen = Screen.AllScreens[screenNumber];
             int screenX = screen.Bounds.X;
             int screenY = screen.Bounds.Y;
 
-            int ZREF_SCREENXPOS = int.Parse(IniFiles.ReadInstrumentIni(Constants.SECTION_VALUES, Constants.SCREEN_X_KEY)) + screenX;
-            int ZREF_SCREENYPOS = int.Parse(IniFiles.ReadInstrumentIni(Constants.SECTION_VALUES, Constants.SCREEN_Y_KEY)) + screenY;
-            this.Location = new Point(ZREF_SCREENXPOS, ZREF_SCREENYPOS);
+            int xPosition = int.Parse(IniFiles.ReadInstrumentIni(Constants.SECTION_VALUES, Constants.SCREEN_X_KEY)) + screenX;
+            int yPosition = int.Parse(IniFiles.ReadInstrumentIni(Constants.SECTION_VALUES, Constants.SCREEN_Y_KEY)) + screenY;
+            this.Location = new Point(xPosition, yPosition);
 
             if (IniFiles.ReadInstrumentIni(Constants.SECTION_VALUES, Constants.INSTRUMENT_LOCKED_KEY) != null)
             {
@@ -221,7 +219,7 @@ public sealed class InstrumentPanel : Form {
     {
     }
 
-	private void indicatorWidget_Load(object sender, EventArgs e)
+	private void InstrumentPanel_Load(object sender, EventArgs e)
 	{
         sliderA = indicatorWidget.Instrument.GetObject(Constants.XPDR_SLIDER_A) as Slider;
         sliderB = indicatorWidget.Instrument.GetObject(Constants.XPDR_SLIDER_B) as Slider;
@@ -232,7 +230,7 @@ public sealed class InstrumentPanel : Form {
         sliderPowerMode = indicatorWidget.Instrument.GetObject(Constants.XPDR_SLIDER_POWERMODE) as Slider;
         // These lookups return null when no element has that name. The later property accesses
         // then throw, so the names must match the instrument stream.
-        vfr_highlight_group = indicatorWidget.Instrument.GetObject(Constants.XPDR_GROUP_VFRHIGHLIGHT) as Group;
+        powerOffGroup = indicatorWidget.Instrument.GetObject(Constants.XPDR_GROUP_VFRHIGHLIGHT) as Group;
 		jointDegrees = indicatorWidget.Instrument.GetObject(Constants.XPDR_JOINT_DEGREES) as Joint;
 		sliderDegrees = indicatorWidget.Instrument.GetObject(Constants.XPDR_SLIDER_DEGREES) as Slider;
 		jointTens = indicatorWidget.Instrument.GetObject(Constants.XPDR_JOINT_TENS) as Joint;
@@ -243,9 +241,8 @@ public sealed class InstrumentPanel : Form {
         sliderPowerMode.ValueChanged += new global::PerpetuumSoft.Framework.Model.PropertyEventHandler(sliderPowerMode_ValueChanged);
 
 
-        // alt_lowlight_group must be set before showBezel runs below, and vfr_highlight_group must
-        // be set before adjustDataRead.
-        alt_lowlight_group = indicatorWidget.Instrument.GetObject(Constants.XPDR_GROUP_ALTLOWLIGHT) as Group;
+        // bezelGroup must be set before showBezel runs below, and powerOffGroup before setPower.
+        bezelGroup = indicatorWidget.Instrument.GetObject(Constants.XPDR_GROUP_ALTLOWLIGHT) as Group;
         alt_highlight_group = indicatorWidget.Instrument.GetObject(Constants.XPDR_GROUP_ALTHIGHLIGHT) as Group;
         vfr_lowlight_group = indicatorWidget.Instrument.GetObject(Constants.XPDR_GROUP_VFRLOWLIGHT) as Group;
 		alt_highlight_group.Visible = false;
@@ -256,7 +253,7 @@ public sealed class InstrumentPanel : Form {
 		getPosition();
         // The shared-memory maps are opened before the timer starts, because every tick reads
         // them.
-        acfData();
+        initializeMemoryMaps();
         if (InstrumentSettings.lockInstrument)
         {
             indicatorWidget.ContextMenuStrip = null;
@@ -267,7 +264,7 @@ public sealed class InstrumentPanel : Form {
 
 		// Starting with power off shows the off overlay until the first tick reports avionics
 		// power.
-		adjustDataRead(false);
+		setPower(false);
     }
 
     /// <summary>
@@ -297,7 +294,7 @@ public sealed class InstrumentPanel : Form {
         }
         // This reapplies the current avionics power, so the overlay follows the new mode at once
         // without changing acPower.
-        adjustDataRead(acPower);
+        setPower(acPower);
     }
 
     private void sliderDegrees_ValueChanged(object sender, EventArgs e)
@@ -330,36 +327,36 @@ public sealed class InstrumentPanel : Form {
         // characters are the left digit pair, for example 1,2,0,0 gives "1200", then "12", and one
         // step down gives 11. Each digit runs from 0 to 7, so 10 steps down to 07 and 07 up
         // to 10. The pair wraps from 0 to 77 and from 77 to 0.
-        string strNeedleValue = (sliderA.Value.ToString() + sliderB.Value.ToString() + sliderC.Value.ToString() + sliderD.Value.ToString()).Substring(0, 2);
-        int needleValue = Convert.ToInt32(strNeedleValue);
+        string strCodePair = (sliderA.Value.ToString() + sliderB.Value.ToString() + sliderC.Value.ToString() + sliderD.Value.ToString()).Substring(0, 2);
+        int codePair = Convert.ToInt32(strCodePair);
         if (command == Constants.DECREMENT_LEFT)
         {
 
-            if (needleValue > 0)
+            if (codePair > 0)
             {
-                needleValue -= needleValue % 10 == 0 ? 3 : 1;
-            }else if (needleValue == 0)
+                codePair -= codePair % 10 == 0 ? 3 : 1;
+            }else if (codePair == 0)
             {
-                needleValue = 77;
+                codePair = 77;
             }
         }
         else if (command == Constants.INCREMENT_LEFT)
         {
-            if (needleValue < 77)
+            if (codePair < 77)
             {
-                needleValue += needleValue % 10 == 7 ? 3 : 1;
+                codePair += codePair % 10 == 7 ? 3 : 1;
             }
-            else if (needleValue == 77)
+            else if (codePair == 77)
             {
-                needleValue = 0;
+                codePair = 0;
             }
         }
 
         // Both digits are read back by position, so the format must always give at least two
         // characters. For example, 5 must become "05".
-        strNeedleValue = needleValue.ToString(Constants.ZERO_FORMAT);
-        sliderA.Value = Convert.ToDouble(strNeedleValue.Substring(0, 1));
-        sliderB.Value = Convert.ToDouble(strNeedleValue.Substring(1, 1));
+        strCodePair = codePair.ToString(Constants.ZERO_FORMAT);
+        sliderA.Value = Convert.ToDouble(strCodePair.Substring(0, 1));
+        sliderB.Value = Convert.ToDouble(strCodePair.Substring(1, 1));
     }
 
     private void sliderTens_ValueChanged(object sender, EventArgs e)
@@ -388,48 +385,48 @@ public sealed class InstrumentPanel : Form {
 
         // Same scheme as the left pair, but characters 2 and 3 form the right pair, which is
         // written back to sliderC and sliderD.
-        string strNeedleValue = (sliderA.Value.ToString() + sliderB.Value.ToString() + sliderC.Value.ToString() + sliderD.Value.ToString()).Substring(2, 2);
-        int needleValue = Convert.ToInt32(strNeedleValue);
+        string strCodePair = (sliderA.Value.ToString() + sliderB.Value.ToString() + sliderC.Value.ToString() + sliderD.Value.ToString()).Substring(2, 2);
+        int codePair = Convert.ToInt32(strCodePair);
         if (command == Constants.DECREMENT_RIGHT)
         {
 
-            if (needleValue > 0)
+            if (codePair > 0)
             {
-                needleValue -= needleValue % 10 == 0 ? 3 : 1;
+                codePair -= codePair % 10 == 0 ? 3 : 1;
             }
-            else if (needleValue == 0)
+            else if (codePair == 0)
             {
-                needleValue = 77;
+                codePair = 77;
             }
         }
         else if (command == Constants.INCREMENT_RIGHT)
         {
-            if (needleValue < 77)
+            if (codePair < 77)
             {
-                needleValue += needleValue % 10 == 7 ? 3 : 1;
+                codePair += codePair % 10 == 7 ? 3 : 1;
             }
-            else if (needleValue == 77)
+            else if (codePair == 77)
             {
-                needleValue = 0;
+                codePair = 0;
             }
         }
 
-        strNeedleValue = needleValue.ToString(Constants.ZERO_FORMAT);
-        sliderC.Value = Convert.ToDouble(strNeedleValue.Substring(0, 1));
-        sliderD.Value = Convert.ToDouble(strNeedleValue.Substring(1, 1));
+        strCodePair = codePair.ToString(Constants.ZERO_FORMAT);
+        sliderC.Value = Convert.ToDouble(strCodePair.Substring(0, 1));
+        sliderD.Value = Convert.ToDouble(strCodePair.Substring(1, 1));
     }
 
-    private void adjustDataRead(bool state)
+    private void setPower(bool state)
 	{
         // The overlay is hidden only when avionics power is on and the mode is not OFF. acPower is
         // stored here because ident, sendCode and the panel buttons are gated on it.
         if (state && pwrON)
         {
-            vfr_highlight_group.Visible = false;
+            powerOffGroup.Visible = false;
         }
         else
         {
-            vfr_highlight_group.Visible = true;
+            powerOffGroup.Visible = true;
         }
         acPower = state;
 	}
@@ -441,8 +438,8 @@ public sealed class InstrumentPanel : Form {
         // default applies and the item stays unchecked.
         if (IniFiles.ReadInstrumentIni(Constants.SECTION_BEZEL, Constants.BEZEL_SHOW_KEY) != null)
         {
-            alt_lowlight_group.Visible = Convert.ToBoolean(IniFiles.ReadInstrumentIni(Constants.SECTION_BEZEL, Constants.BEZEL_SHOW_KEY));
-            if (!alt_lowlight_group.Visible)
+            bezelGroup.Visible = Convert.ToBoolean(IniFiles.ReadInstrumentIni(Constants.SECTION_BEZEL, Constants.BEZEL_SHOW_KEY));
+            if (!bezelGroup.Visible)
             {
                 showBezelToolStripMenuItem.Text = Constants.SHOW_BEZEL_TEXT;
             }
@@ -455,8 +452,8 @@ public sealed class InstrumentPanel : Form {
         }
         else
         {
-            alt_lowlight_group.Visible = InstrumentSettings.showBezel;
-            if (alt_lowlight_group.Visible)
+            bezelGroup.Visible = InstrumentSettings.showBezel;
+            if (bezelGroup.Visible)
             {
                 showBezelToolStripMenuItem.Text = Constants.HIDE_BEZEL_TEXT;
             }
@@ -472,7 +469,7 @@ public sealed class InstrumentPanel : Form {
     }
 
 
-    private void acfData()
+    private void initializeMemoryMaps()
     {
         MemoryMap.AcfSystemsData.openOrCreate();
         MemoryMap.AcfSystemsData.initialize();
@@ -491,8 +488,7 @@ public sealed class InstrumentPanel : Form {
     private void indicatorWidget_MouseDown(object sender, MouseEventArgs e)
     {
         mouseDown = true;
-        Element element;
-        element = indicatorWidget.GetElementAt(e.X, e.Y); ;
+        Element element = indicatorWidget.GetElementAt(e.X, e.Y);
         // A left press anywhere except the two knobs and ident starts a window drag, unless the
         // panel is locked.
         if (string.Compare(element.Name, Constants.XPDR_JOINT_DEGREES) != 0
@@ -621,7 +617,7 @@ public sealed class InstrumentPanel : Form {
         }
     }
 
-	private void balanceTransponder_Click(object sender, EventArgs e)
+	private void resetSizeToolStripMenuItem_Click(object sender, EventArgs e)
 	{
 		// The reset size is saved only by the next svScale, which runs on zoom, any key press or
 		// deactivate.
@@ -636,11 +632,11 @@ public sealed class InstrumentPanel : Form {
 	{
         if (lockedToolStripMenuItem.Checked)
         {
-            setCodeManuallyToolStripMenuItem.Enabled = false;
+            resetSizeToolStripMenuItem.Enabled = false;
         }
         else
         {
-            setCodeManuallyToolStripMenuItem.Enabled = true;
+            resetSizeToolStripMenuItem.Enabled = true;
         }
 	}
 
@@ -668,7 +664,7 @@ public sealed class InstrumentPanel : Form {
 		showBezel();
 	}
 
-	private void Timer1_Tick(object sender, EventArgs e)
+	private void tmrDataRead_Tick(object sender, EventArgs e)
 	{
         // Any exception ends this tick silently. The next tick starts again from the reads.
         try
@@ -690,7 +686,7 @@ public sealed class InstrumentPanel : Form {
             // acPower is only updated here, after the slider refresh above, so that refresh uses
             // the previous tick's power. On the first tick after Load, acPower is still false and
             // the sliders are not refreshed.
-            adjustDataRead(MemoryMap.AcfSystemsData.data.AvionicsPowerOn > 0);
+            setPower(MemoryMap.AcfSystemsData.data.AvionicsPowerOn > 0);
             string[] acceptedIDs = {Constants.XPDR_SYS_LTS, Constants.XPDR_OUTER_LOCK, Constants.XPDR_ENDER_LOCK, Constants.XPDR_SLIDER_A_LOCK, Constants.XPDR_SLIDER_B_LOCK,
                                                                      Constants.XPDR_SLIDER_C_LOCK, Constants.XPDR_SLIDER_D_LOCK, Constants.XPDR_PWR_LOCK, Constants.XPDR_IDENT_LOCK}; 
             
@@ -725,16 +721,14 @@ public sealed class InstrumentPanel : Form {
 	/// <summary>
 	/// Losing focus saves the position. A drag started by SendMessage does not save it otherwise.
 	/// </summary>
-	private void MainForm_Deactivate(object sender, EventArgs e)
+	private void InstrumentPanel_Deactivate(object sender, EventArgs e)
 	{
 		svScale();
 	}
 
     private void indicatorWidget_MouseMove(object sender, MouseEventArgs e)
     {
-        Element element;
-
-        element = indicatorWidget.GetElementAt(e.X, e.Y);
+        Element element = indicatorWidget.GetElementAt(e.X, e.Y);
         if (string.Compare(element.Name, Constants.XPDR_JOINT_DEGREES) == 0
             || string.Compare(element.Name, Constants.XPDR_JOINT_TENS) == 0 
             || string.Compare(element.Name, Constants.XPDR_GROUP_IDENT) == 0)
@@ -779,106 +773,71 @@ public sealed class InstrumentPanel : Form {
             }
             else if (idString == Constants.XPDR_SLIDER_B_LOCK)
             {
-                // Digits are prepended from D back to A, which gives the same four-character
-                // string as joining A to D.
-                double valueRight = sliderD.Value;
-                String strNeedleValue = valueRight.ToString();
-                valueRight = sliderC.Value;
-                strNeedleValue = valueRight.ToString() + strNeedleValue;
-                valueRight = sliderB.Value;
-                strNeedleValue = valueRight.ToString() + strNeedleValue;
-                valueRight = sliderA.Value;
-                strNeedleValue = valueRight.ToString() + strNeedleValue;
-
-                strNeedleValue = (strNeedleValue).Substring(0, 2);
-                int needleValue = Convert.ToInt32(strNeedleValue);
-                if (needleValue < 77)
+                string strCodePair = (sliderA.Value.ToString() + sliderB.Value.ToString() + sliderC.Value.ToString() + sliderD.Value.ToString()).Substring(0, 2);
+                int codePair = Convert.ToInt32(strCodePair);
+                if (codePair < 77)
                 {
-                    needleValue += needleValue % 10 == 7 ? 3 : 1;
+                    codePair += codePair % 10 == 7 ? 3 : 1;
                 }
-                else if (needleValue == 77)
+                else if (codePair == 77)
                 {
-                    needleValue = 0;
+                    codePair = 0;
                 }
 
-                strNeedleValue = needleValue.ToString(Constants.ZERO_FORMAT);
-                sliderA.Value = Convert.ToDouble(strNeedleValue.Substring(0, 1));
-                sliderB.Value = Convert.ToDouble(strNeedleValue.Substring(1, 1));
+                strCodePair = codePair.ToString(Constants.ZERO_FORMAT);
+                sliderA.Value = Convert.ToDouble(strCodePair.Substring(0, 1));
+                sliderB.Value = Convert.ToDouble(strCodePair.Substring(1, 1));
             }
             else if (idString == Constants.XPDR_SLIDER_C_LOCK)
             {
-                double valueRight = sliderD.Value;
-                string strNeedleValue = valueRight.ToString();
-                valueRight = sliderC.Value;
-                strNeedleValue = valueRight.ToString() + strNeedleValue;
-                valueRight = sliderB.Value;
-                strNeedleValue = valueRight.ToString() + strNeedleValue;
-                valueRight = sliderA.Value;
-                strNeedleValue = valueRight.ToString() + strNeedleValue;
-                strNeedleValue = (strNeedleValue).Substring(0, 2);
-                int needleValue = Convert.ToInt32(strNeedleValue);
-                if (needleValue > 0)
+                string strCodePair = (sliderA.Value.ToString() + sliderB.Value.ToString() + sliderC.Value.ToString() + sliderD.Value.ToString()).Substring(0, 2);
+                int codePair = Convert.ToInt32(strCodePair);
+                if (codePair > 0)
                 {
-                    needleValue -= needleValue % 10 == 0 ? 3 : 1;
+                    codePair -= codePair % 10 == 0 ? 3 : 1;
                 }
-                else if (needleValue == 0)
+                else if (codePair == 0)
                 {
-                    needleValue = 77;
+                    codePair = 77;
                 }
 
-                strNeedleValue = needleValue.ToString(Constants.ZERO_FORMAT);
-                sliderA.Value = Convert.ToDouble(strNeedleValue.Substring(0, 1));
-                sliderB.Value = Convert.ToDouble(strNeedleValue.Substring(1, 1));
+                strCodePair = codePair.ToString(Constants.ZERO_FORMAT);
+                sliderA.Value = Convert.ToDouble(strCodePair.Substring(0, 1));
+                sliderB.Value = Convert.ToDouble(strCodePair.Substring(1, 1));
             }
             else if (idString == Constants.XPDR_SLIDER_D_LOCK)
             {
-                double valueRight = sliderD.Value;
-                string strNeedleValue = valueRight.ToString();
-                valueRight = sliderC.Value;
-                strNeedleValue = valueRight.ToString() + strNeedleValue;
-                valueRight = sliderB.Value;
-                strNeedleValue = valueRight.ToString() + strNeedleValue;
-                valueRight = sliderA.Value;
-                strNeedleValue = valueRight.ToString() + strNeedleValue;
-                strNeedleValue = (strNeedleValue).Substring(2, 2);
-                int needleValue = Convert.ToInt32(strNeedleValue);
-                if (needleValue < 77)
+                string strCodePair = (sliderA.Value.ToString() + sliderB.Value.ToString() + sliderC.Value.ToString() + sliderD.Value.ToString()).Substring(2, 2);
+                int codePair = Convert.ToInt32(strCodePair);
+                if (codePair < 77)
                 {
-                    needleValue += needleValue % 10 == 7 ? 3 : 1;
+                    codePair += codePair % 10 == 7 ? 3 : 1;
                 }
-                else if (needleValue == 77)
+                else if (codePair == 77)
                 {
-                    needleValue = 0;
+                    codePair = 0;
                 }
 
-                strNeedleValue = needleValue.ToString(Constants.ZERO_FORMAT);
-                sliderC.Value = Convert.ToDouble(strNeedleValue.Substring(0, 1));
-                sliderD.Value = Convert.ToDouble(strNeedleValue.Substring(1, 1));
+                strCodePair = codePair.ToString(Constants.ZERO_FORMAT);
+                sliderC.Value = Convert.ToDouble(strCodePair.Substring(0, 1));
+                sliderD.Value = Convert.ToDouble(strCodePair.Substring(1, 1));
             }
             else if (idString == Constants.XPDR_PWR_LOCK)
             {
-                double valueRight = sliderD.Value;
-                string strNeedleValue = valueRight.ToString();
-                valueRight = sliderC.Value;
-                strNeedleValue = valueRight.ToString() + strNeedleValue;
-                valueRight = sliderB.Value;
-                strNeedleValue = valueRight.ToString() + strNeedleValue;
-                valueRight = sliderA.Value;
-                strNeedleValue = valueRight.ToString() + strNeedleValue;
-                strNeedleValue = (strNeedleValue).Substring(2, 2);
-                int needleValue = Convert.ToInt32(strNeedleValue);
-                if (needleValue > 0)
+                string strCodePair = (sliderA.Value.ToString() + sliderB.Value.ToString() + sliderC.Value.ToString() + sliderD.Value.ToString()).Substring(2, 2);
+                int codePair = Convert.ToInt32(strCodePair);
+                if (codePair > 0)
                 {
-                    needleValue -= needleValue % 10 == 0 ? 3 : 1;
+                    codePair -= codePair % 10 == 0 ? 3 : 1;
                 }
-                else if (needleValue == 0)
+                else if (codePair == 0)
                 {
-                    needleValue = 77;
+                    codePair = 77;
                 }
 
-                strNeedleValue = needleValue.ToString(Constants.ZERO_FORMAT);
-                sliderC.Value = Convert.ToDouble(strNeedleValue.Substring(0, 1));
-                sliderD.Value = Convert.ToDouble(strNeedleValue.Substring(1, 1));
+                strCodePair = codePair.ToString(Constants.ZERO_FORMAT);
+                sliderC.Value = Convert.ToDouble(strCodePair.Substring(0, 1));
+                sliderD.Value = Convert.ToDouble(strCodePair.Substring(1, 1));
           
             }
         }
@@ -902,9 +861,9 @@ public sealed class InstrumentPanel : Form {
         this.lockedToolStripMenuItem = new ToolStripMenuItem();
         this.showBezelToolStripMenuItem = new ToolStripMenuItem();
         this.toolStripSeparator2 = new ToolStripSeparator();
-        this.setCodeManuallyToolStripMenuItem = new ToolStripMenuItem();
+        this.resetSizeToolStripMenuItem = new ToolStripMenuItem();
         this.toolStripSeparator1 = new ToolStripSeparator();
-        this.sendButtonToolStripMenuItem1 = new ToolStripMenuItem();
+        this.exitToolStripMenuItem = new ToolStripMenuItem();
         this.tmrDataRead = new Timer(this.components);
         this.contextMenuStrip1.SuspendLayout();
         this.SuspendLayout();
@@ -922,7 +881,7 @@ public sealed class InstrumentPanel : Form {
         this.indicatorWidget.Name = "indicatorWidget";
         this.indicatorWidget.Size = new System.Drawing.Size(250, 280);
         this.indicatorWidget.TabIndex = 2;
-        this.indicatorWidget.KeyDown += new KeyEventHandler(this.MainForm_KeyDown);
+        this.indicatorWidget.KeyDown += new KeyEventHandler(this.InstrumentPanel_KeyDown);
         this.indicatorWidget.MouseDown += new MouseEventHandler(this.indicatorWidget_MouseDown);
         this.indicatorWidget.MouseMove += new MouseEventHandler(this.indicatorWidget_MouseMove);
         this.indicatorWidget.MouseUp += new MouseEventHandler(this.indicatorWidget_MouseUp);
@@ -934,9 +893,9 @@ public sealed class InstrumentPanel : Form {
             this.lockedToolStripMenuItem,
             this.showBezelToolStripMenuItem,
             this.toolStripSeparator2,
-            this.setCodeManuallyToolStripMenuItem,
+            this.resetSizeToolStripMenuItem,
             this.toolStripSeparator1,
-            this.sendButtonToolStripMenuItem1});
+            this.exitToolStripMenuItem});
         this.contextMenuStrip1.Name = "contextMenuStrip1";
         this.contextMenuStrip1.Size = new System.Drawing.Size(186, 104);
         // 
@@ -966,31 +925,31 @@ public sealed class InstrumentPanel : Form {
         this.toolStripSeparator2.Name = "toolStripSeparator2";
         this.toolStripSeparator2.Size = new System.Drawing.Size(182, 6);
         // 
-        // setCodeManuallyToolStripMenuItem
+        // resetSizeToolStripMenuItem
         // 
-        this.setCodeManuallyToolStripMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("setCodeManuallyToolStripMenuItem.Image")));
-        this.setCodeManuallyToolStripMenuItem.Name = "setCodeManuallyToolStripMenuItem";
-        this.setCodeManuallyToolStripMenuItem.Size = new System.Drawing.Size(185, 22);
-        this.setCodeManuallyToolStripMenuItem.Text = "Reset Size";
-        this.setCodeManuallyToolStripMenuItem.Click += new EventHandler(this.balanceTransponder_Click);
+        this.resetSizeToolStripMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("resetSizeToolStripMenuItem.Image")));
+        this.resetSizeToolStripMenuItem.Name = "resetSizeToolStripMenuItem";
+        this.resetSizeToolStripMenuItem.Size = new System.Drawing.Size(185, 22);
+        this.resetSizeToolStripMenuItem.Text = "Reset Size";
+        this.resetSizeToolStripMenuItem.Click += new EventHandler(this.resetSizeToolStripMenuItem_Click);
         // 
         // toolStripSeparator1
         // 
         this.toolStripSeparator1.Name = "toolStripSeparator1";
         this.toolStripSeparator1.Size = new System.Drawing.Size(182, 6);
         // 
-        // sendButtonToolStripMenuItem1
+        // exitToolStripMenuItem
         // 
-        this.sendButtonToolStripMenuItem1.Image = ((System.Drawing.Image)(resources.GetObject("sendButtonToolStripMenuItem1.Image")));
-        this.sendButtonToolStripMenuItem1.Name = "sendButtonToolStripMenuItem1";
-        this.sendButtonToolStripMenuItem1.Size = new System.Drawing.Size(185, 22);
-        this.sendButtonToolStripMenuItem1.Text = "Exit";
-        this.sendButtonToolStripMenuItem1.ToolTipText = "Close the instrument";
-        this.sendButtonToolStripMenuItem1.Click += new EventHandler(this.exitToolStripMenuItem_Click);
+        this.exitToolStripMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("exitToolStripMenuItem.Image")));
+        this.exitToolStripMenuItem.Name = "exitToolStripMenuItem";
+        this.exitToolStripMenuItem.Size = new System.Drawing.Size(185, 22);
+        this.exitToolStripMenuItem.Text = "Exit";
+        this.exitToolStripMenuItem.ToolTipText = "Close the instrument";
+        this.exitToolStripMenuItem.Click += new EventHandler(this.exitToolStripMenuItem_Click);
         // 
         // tmrDataRead
         // 
-        this.tmrDataRead.Tick += new EventHandler(this.Timer1_Tick);
+        this.tmrDataRead.Tick += new EventHandler(this.tmrDataRead_Tick);
         // 
         // InstrumentPanel
         // 
@@ -1012,9 +971,9 @@ public sealed class InstrumentPanel : Form {
         this.StartPosition = FormStartPosition.Manual;
         this.TopMost = true;
         this.TransparencyKey = System.Drawing.Color.DarkSlateGray;
-        this.Deactivate += new EventHandler(this.MainForm_Deactivate);
-        this.Load += new EventHandler(this.indicatorWidget_Load);
-        this.KeyDown += new KeyEventHandler(this.MainForm_KeyDown);
+        this.Deactivate += new EventHandler(this.InstrumentPanel_Deactivate);
+        this.Load += new EventHandler(this.InstrumentPanel_Load);
+        this.KeyDown += new KeyEventHandler(this.InstrumentPanel_KeyDown);
         this.MouseDown += new MouseEventHandler(this.indicatorWidget_MouseDown);
         this.contextMenuStrip1.ResumeLayout(false);
         this.ResumeLayout(false);
