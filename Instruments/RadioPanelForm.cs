@@ -18,30 +18,30 @@ using Utility;
 public sealed class RadioPanelForm : Form
 {
     [DllImport("user32.dll", EntryPoint = "SendMessage")]
-    public static extern int SendMessage(IntPtr hWnd, int wMsg, int wParam, int _lParam);
+    public static extern int SendMessage(IntPtr hWnd, int wMsg, int wParam, int lParam);
     [DllImport("user32.dll", EntryPoint = "ReleaseCapture")]
     public static extern bool ReleaseCapture();
 
     public string[] CommandLineArgs = Environment.GetCommandLineArgs();
-    private bool blnWindowPos = false;
+    private bool blnDisableDrag = false;
     private double dblScale = 1;
-    Slider iAdf;
-    Slider iAdfStby50;
-    Slider iFreqSelector;
-    int iInstNumber = 1;
+    Slider adfActive;
+    Slider adfStandby;
+    Slider freqSelector;
+    int iAdfNumber = 1;
     int iLargestValue = 4;
-    private bool mouseUp = false;
-    Joint obj1;
-    Slider obj2;
-    Joint obj3;
-    Slider obj4;
+    private bool mouseDown = false;
+    Joint smallKnobJoint;
+    Slider smallKnobSlider;
+    Joint largeKnobJoint;
+    Slider largeKnobSlider;
     Group objBezel;
     Group grpLightingLeft;
-    Group grpLightingRight;
+    Group grpPowerOff;
     Group objOffLighting;
     private double scaleMaximum = 0;
-    private double oldValue100 = 0;
-    private double oldValue50100 = 0;
+    private double oldSmallKnobValue = 0;
+    private double oldLargeKnobValue = 0;
     private bool powerOn = true;
     private bool stbyOn = true;
     private string strSimulator = string.Empty;
@@ -49,7 +49,7 @@ public sealed class RadioPanelForm : Form
     private IndicatorWidget indicatorWidget1;
     private Timer timer1;
     private ContextMenuStrip contextMenuStrip1;
-    private ToolStripMenuItem dpTransparency;
+    private ToolStripMenuItem dpDisableDragging;
     private ToolStripMenuItem dpDisplayPanel;
     private ToolStripMenuItem dpBezel;
     private ToolStripSeparator toolStripSeparator1;
@@ -76,7 +76,7 @@ public sealed class RadioPanelForm : Form
             if (InstrumentSettings.lockInstrument)
             {
                 this.indicatorWidget1.ContextMenu = null;
-                blnWindowPos = true;
+                blnDisableDrag = true;
             }
         }
         else
@@ -111,12 +111,12 @@ public sealed class RadioPanelForm : Form
 
     private void RadioADFCollins_MouseWheel(object sender, MouseEventArgs e)
     {
-        if (!blnWindowPos)
+        if (!blnDisableDrag)
         {
             // A standard wheel notch has Delta 120, and 120/1000/16 = 0.0075, the same step as the
             // +/- keys. Resizing is skipped while dragging is disabled.
-            double incrment = e.Delta / 1000d / 16d;
-            dblScale = dblScale + incrment;
+            double increment = e.Delta / 1000d / 16d;
+            dblScale = dblScale + increment;
             SetNewScale(dblScale);
             writeWindowPos();
         }
@@ -124,17 +124,17 @@ public sealed class RadioPanelForm : Form
 
     private void RadioADFCollins_KeyDown(object sender, KeyEventArgs e)
     {
-        double incrment = 0d;
+        double increment = 0d;
         if (e.KeyCode == Keys.Add)
         {
             // Other keys leave the scale unchanged but still rewrite the ini.
-            incrment = 7.5d / 1000d;
+            increment = 7.5d / 1000d;
         }
         else if (e.KeyCode == Keys.Subtract)
         {
-            incrment = -7.5d / 1000d;
+            increment = -7.5d / 1000d;
         }
-        dblScale = dblScale + incrment;
+        dblScale = dblScale + increment;
         SetNewScale(dblScale);
         writeWindowPos();
     }
@@ -157,7 +157,7 @@ public sealed class RadioPanelForm : Form
         IniFiles.WriteInstrumentIni("Window Position", "ScreenNumber", screenNumber[0].ToString());
         IniFiles.WriteInstrumentIni("Window Position", "xPosition", xPos.ToString());
         IniFiles.WriteInstrumentIni("Window Position", "yPosition", yPos.ToString());
-        IniFiles.WriteInstrumentIni("Window Position", "DisableDrag", dpTransparency.Checked.ToString());
+        IniFiles.WriteInstrumentIni("Window Position", "DisableDrag", dpDisableDragging.Checked.ToString());
         IniFiles.WriteInstrumentIni("WindowScale", "ScaleValue", dblScale.ToString());
     }
 
@@ -187,13 +187,13 @@ public sealed class RadioPanelForm : Form
             Location = new Point(windowXPosition, windowYPosition);
             if (IniFiles.ReadInstrumentIni("Window Position", "DisableDrag") != null)
             {
-                blnWindowPos = bool.Parse(IniFiles.ReadInstrumentIni("Window Position", "DisableDrag")) || InstrumentSettings.lockInstrument;
+                blnDisableDrag = bool.Parse(IniFiles.ReadInstrumentIni("Window Position", "DisableDrag")) || InstrumentSettings.lockInstrument;
             }
             else
             {
-                blnWindowPos = InstrumentSettings.lockInstrument;
+                blnDisableDrag = InstrumentSettings.lockInstrument;
             }
-            this.dpTransparency.Checked = blnWindowPos;
+            this.dpDisableDragging.Checked = blnDisableDrag;
             if (IniFiles.ReadInstrumentIni("WindowScale", "ScaleValue") != null)
             {
                 dblScale = double.Parse(IniFiles.ReadInstrumentIni("WindowScale", "ScaleValue"));
@@ -207,16 +207,16 @@ public sealed class RadioPanelForm : Form
     /// maximum from the ini. If a key is absent, the defaults 1 and 4 stay. Any failure is
     /// discarded.
     /// </summary>
-    private void instrumentEvents()
+    private void readOptions()
     {
         try
         {
-            Scale objLargeScale = ((Instrument)indicatorWidget1.Instrument).GetObject("LargeMajor") as Scale;
-            Scale objSmallScale = ((Instrument)indicatorWidget1.Instrument).GetObject("SmallMajor") as Scale;
-            ((Instrument)indicatorWidget1.Instrument).GetObject("SmallMinor");
+            Scale objLargeScale = indicatorWidget1.Instrument.GetObject("LargeMajor") as Scale;
+            Scale objSmallScale = indicatorWidget1.Instrument.GetObject("SmallMajor") as Scale;
+            indicatorWidget1.Instrument.GetObject("SmallMinor");
             if (IniFiles.ReadInstrumentIni("Save_Values", "ADF_Gauge") != null)
             {
-                iInstNumber = Convert.ToInt32(IniFiles.ReadInstrumentIni("Save_Values", "ADF_Gauge"));
+                iAdfNumber = Convert.ToInt32(IniFiles.ReadInstrumentIni("Save_Values", "ADF_Gauge"));
             }
             if (IniFiles.ReadInstrumentIni("Save_Values", "Largest_Gauge") != null)
             {
@@ -233,34 +233,34 @@ public sealed class RadioPanelForm : Form
     }
 
     /// <summary>
-    /// Handlers are attached before iFreqSelector is set to 2. If the value changes, the assignment
-    /// runs iFreqSelector_ValueChanged, which sets stbyOn and sends the selector message.
+    /// Handlers are attached before freqSelector is set to 2. If the value changes, the assignment
+    /// runs freqSelector_ValueChanged, which sets stbyOn and sends the selector message.
     /// </summary>
     private void ADF_Collins_Load(object sender, EventArgs e)
     {
-        iAdf = ((Instrument)indicatorWidget1.Instrument).GetObject("ADF_Active") as Slider;
-        iAdfStby50 = ((Instrument)indicatorWidget1.Instrument).GetObject("ADF_Stby50") as Slider;
-        iFreqSelector = ((Instrument)indicatorWidget1.Instrument).GetObject("FreqSelector") as Slider;
-        objBezel = ((Instrument)indicatorWidget1.Instrument).GetObject("Bezel") as Group;
-        grpLightingRight = ((Instrument)indicatorWidget1.Instrument).GetObject("LightRight") as Group;
-        obj1 = ((Instrument)indicatorWidget1.Instrument).GetObject("Small_Freq01") as Joint;
-        obj2 = ((Instrument)indicatorWidget1.Instrument).GetObject("Small_Freq100") as Slider;
-        obj3 = ((Instrument)indicatorWidget1.Instrument).GetObject("Large_Freq01") as Joint;
-        obj4 = ((Instrument)indicatorWidget1.Instrument).GetObject("Large_Freq100") as Slider;
-        obj2.ValueChanged += new PerpetuumSoft.Framework.Model.PropertyEventHandler(obj2_ValueChanged);
-        obj4.ValueChanged += new PerpetuumSoft.Framework.Model.PropertyEventHandler(obj4_ValueChanged);
-        iFreqSelector.ValueChanged += new PerpetuumSoft.Framework.Model.PropertyEventHandler(iFreqSelector_ValueChanged);
-        iFreqSelector.Value = 2;
-        objOffLighting = ((Instrument)indicatorWidget1.Instrument).GetObject("Off_Lighting") as Group;
-        grpLightingLeft = ((Instrument)indicatorWidget1.Instrument).GetObject("LightLeft") as Group;
+        adfActive = indicatorWidget1.Instrument.GetObject("ADF_Active") as Slider;
+        adfStandby = indicatorWidget1.Instrument.GetObject("ADF_Stby50") as Slider;
+        freqSelector = indicatorWidget1.Instrument.GetObject("FreqSelector") as Slider;
+        objBezel = indicatorWidget1.Instrument.GetObject("Bezel") as Group;
+        grpPowerOff = indicatorWidget1.Instrument.GetObject("LightRight") as Group;
+        smallKnobJoint = indicatorWidget1.Instrument.GetObject("Small_Freq01") as Joint;
+        smallKnobSlider = indicatorWidget1.Instrument.GetObject("Small_Freq100") as Slider;
+        largeKnobJoint = indicatorWidget1.Instrument.GetObject("Large_Freq01") as Joint;
+        largeKnobSlider = indicatorWidget1.Instrument.GetObject("Large_Freq100") as Slider;
+        smallKnobSlider.ValueChanged += new PerpetuumSoft.Framework.Model.PropertyEventHandler(smallKnobSlider_ValueChanged);
+        largeKnobSlider.ValueChanged += new PerpetuumSoft.Framework.Model.PropertyEventHandler(largeKnobSlider_ValueChanged);
+        freqSelector.ValueChanged += new PerpetuumSoft.Framework.Model.PropertyEventHandler(freqSelector_ValueChanged);
+        freqSelector.Value = 2;
+        objOffLighting = indicatorWidget1.Instrument.GetObject("Off_Lighting") as Group;
+        grpLightingLeft = indicatorWidget1.Instrument.GetObject("LightLeft") as Group;
         objOffLighting.Visible = false;
         grpLightingLeft.Visible = false;
-        // writeScale needs objBezel, and instrumentEvents must set scaleMaximum before any knob
+        // showBezel needs objBezel, and readOptions must set scaleMaximum before any knob
         // moves. Shared memory is opened before the timer starts reading it.
-        writeScale();
-        instrumentEvents();
+        showBezel();
+        readOptions();
         readWindowPosAndScale();
-        readSimData();
+        initializeMemoryMaps();
         if (InstrumentSettings.lockInstrument)
         {
             this.indicatorWidget1.ContextMenuStrip = null;
@@ -271,17 +271,17 @@ public sealed class RadioPanelForm : Form
 
     /// <summary>
     /// The right lighting group is hidden only while powered with the selector away from position
-    /// 0. powerOn also gates every send in donadf_Draw and donadf_DrawStandby.
+    /// 0. powerOn also gates every send in sendActiveAndStandby and sendStandby.
     /// </summary>
     private void Power(bool blnPower)
     {
         if (blnPower && stbyOn)
         {
-            grpLightingRight.Visible = false;
+            grpPowerOff.Visible = false;
         }
         else
         {
-            grpLightingRight.Visible = true;
+            grpPowerOff.Visible = true;
         }
         powerOn = blnPower;
     }
@@ -290,12 +290,12 @@ public sealed class RadioPanelForm : Form
     /// Selector positions 0..3 map to DOWN, STBY, TST and UP. Only position 0 clears stbyOn. Power
     /// is called again so the lighting reflects the new position under the current power state.
     /// </summary>
-    private void iFreqSelector_ValueChanged(object sender, EventArgs e)
+    private void freqSelector_ValueChanged(object sender, EventArgs e)
     {
-        if (iFreqSelector.Value == 0)
+        if (freqSelector.Value == 0)
         {
             stbyOn = false;
-            if (iInstNumber == 1)
+            if (iAdfNumber == 1)
             {
                 SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_FUEL_SEL_DOWN");
             }
@@ -304,10 +304,10 @@ public sealed class RadioPanelForm : Form
                 SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_FUEL_SEL_DOWN");
             }
         }
-        else if (iFreqSelector.Value == 1)
+        else if (freqSelector.Value == 1)
         {
             stbyOn = true;
-            if (iInstNumber == 1)
+            if (iAdfNumber == 1)
             {
                 SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_FUEL_SEL_STBY");
             }
@@ -316,10 +316,10 @@ public sealed class RadioPanelForm : Form
                 SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_FUEL_SEL_STBY");
             }
         }
-        else if (iFreqSelector.Value == 2)
+        else if (freqSelector.Value == 2)
         {
             stbyOn = true;
-            if (iInstNumber == 1)
+            if (iAdfNumber == 1)
             {
                 SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_FUEL_SEL_TST");
             }
@@ -328,10 +328,10 @@ public sealed class RadioPanelForm : Form
                 SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_FUEL_SEL_TST");
             }
         }
-        else if (iFreqSelector.Value == 3)
+        else if (freqSelector.Value == 3)
         {
             stbyOn = true;
-            if (iInstNumber == 1)
+            if (iAdfNumber == 1)
             {
                 SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_FUEL_SEL_UP");
             }
@@ -352,13 +352,13 @@ public sealed class RadioPanelForm : Form
     {
         // The flag stays set until MouseUp, which keeps the poll tick from reloading the sliders
         // during the press.
-        mouseUp = true;
+        mouseDown = true;
         Element element = indicatorWidget1.GetElementAt(e.X, e.Y);
         if (string.Compare(element.Name, "black_circle_left") != 0 && string.Compare(element.Name, "black_circle_right") != 0 && string.Compare(element.Name, "black_arrow") != 0)
         {
             if (e.Button == MouseButtons.Left)
             {
-                if (blnWindowPos)
+                if (blnDisableDrag)
                 {
                     Cursor.Current = Cursors.No;
                     return;
@@ -373,29 +373,29 @@ public sealed class RadioPanelForm : Form
         {
             // The knob grows by 1.3 only from its rest radius, so repeated presses do not
             // compound: 125 becomes 162.5 and 87.5 becomes 113.75. MouseUp divides back.
-            if (obj1.Radius == 125)
+            if (smallKnobJoint.Radius == 125)
             {
-                obj1.Radius = obj1.Radius * 1.3;
+                smallKnobJoint.Radius = smallKnobJoint.Radius * 1.3;
             }
             return;
         }
         if (string.Compare(element.Name, "black_circle_right") == 0)
         {
-            if (obj3.Radius == 87.5)
+            if (largeKnobJoint.Radius == 87.5)
             {
-                obj3.Radius = obj3.Radius * 1.3;
+                largeKnobJoint.Radius = largeKnobJoint.Radius * 1.3;
             }
             return;
         }
         if (string.Compare(element.Name, "black_arrow") == 0)
         {
-            mouseUp = true;
+            mouseDown = true;
             // Swaps active and standby, then sends both to the simulator.
-            double tempValue = iAdfStby50.Value;
-            iAdfStby50.Value = iAdf.Value;
-            iAdf.Value = tempValue;
-            donadf_Draw();
-            mouseUp = false;
+            double tempValue = adfStandby.Value;
+            adfStandby.Value = adfActive.Value;
+            adfActive.Value = tempValue;
+            sendActiveAndStandby();
+            mouseDown = false;
         }
     }
 
@@ -405,123 +405,123 @@ public sealed class RadioPanelForm : Form
     /// endlessly. If the value is unchanged, direction stays "CLOCKWISE", the digits are kept, and
     /// standby is still resent.
     /// </summary>
-    private void obj2_ValueChanged(object sender, EventArgs e)
+    private void smallKnobSlider_ValueChanged(object sender, EventArgs e)
     {
-        int iIncrementDirection;
+        int iPairValue;
         string strDirection = "CLOCKWISE";
-        if (obj2.Value == scaleMaximum && oldValue100 == 0)
+        if (smallKnobSlider.Value == scaleMaximum && oldSmallKnobValue == 0)
         {
             strDirection = "NEG";
         }
-        else if (obj2.Value == 0 && oldValue100 == scaleMaximum)
+        else if (smallKnobSlider.Value == 0 && oldSmallKnobValue == scaleMaximum)
         {
             strDirection = "POS";
         }
-        else if (oldValue100 > obj2.Value)
+        else if (oldSmallKnobValue > smallKnobSlider.Value)
         {
             strDirection = "NEG";
         }
-        else if (oldValue100 < obj2.Value)
+        else if (oldSmallKnobValue < smallKnobSlider.Value)
         {
             strDirection = "POS";
         }
-        oldValue100 = obj2.Value;
+        oldSmallKnobValue = smallKnobSlider.Value;
         // Convert.ToInt32 rounds, so any fractional part is dropped before the split. Example: 350
         // gives "0350", split into "03" and "50".
-        string strString = Convert.ToInt32(iAdfStby50.Value).ToString("0000");
-        string str1 = strString.Substring(0, 2);
-        string str2 = strString.Substring(2, 2);
-        iIncrementDirection = Convert.ToInt32(str1);
+        string strStandby = Convert.ToInt32(adfStandby.Value).ToString("0000");
+        string strHighPair = strStandby.Substring(0, 2);
+        string strLowPair = strStandby.Substring(2, 2);
+        iPairValue = Convert.ToInt32(strHighPair);
         // Example: a backward step turns 0350 into 0250, and from 02 it wraps to 1750.
         if (strDirection == "NEG")
         {
-            if (iIncrementDirection > 2)
+            if (iPairValue > 2)
             {
-                iIncrementDirection--;
+                iPairValue--;
             }
-            else if (iIncrementDirection == 2)
+            else if (iPairValue == 2)
             {
-                iIncrementDirection = 17;
+                iPairValue = 17;
             }
         }
         else if (strDirection == "POS")
         {
-            if (iIncrementDirection < 17)
+            if (iPairValue < 17)
             {
-                iIncrementDirection++;
+                iPairValue++;
             }
-            else if (iIncrementDirection == 17)
+            else if (iPairValue == 17)
             {
-                iIncrementDirection = 2;
+                iPairValue = 2;
             }
         }
-        str1 = iIncrementDirection.ToString("00");
-        iAdfStby50.Value = double.Parse(str1 + str2);
-        donadf_DrawStandby();
+        strHighPair = iPairValue.ToString("00");
+        adfStandby.Value = double.Parse(strHighPair + strLowPair);
+        sendStandby();
     }
 
     /// <summary>
     /// Large_Freq100 knob steps the low pair 00..99 with wraparound, using the same direction rule
-    /// as obj2. There is no carry into the high pair, so 1299 stepped forward becomes 1200.
+    /// as smallKnobSlider. There is no carry into the high pair, so 1299 stepped forward becomes 1200.
     /// </summary>
-    private void obj4_ValueChanged(object sender, EventArgs e)
+    private void largeKnobSlider_ValueChanged(object sender, EventArgs e)
     {
-        int iIncrementDirection;
+        int iPairValue;
         string strDirection = "CLOCKWISE";
-        if (obj4.Value == scaleMaximum && oldValue50100 == 0)
+        if (largeKnobSlider.Value == scaleMaximum && oldLargeKnobValue == 0)
         {
             strDirection = "NEG";
         }
-        else if (obj4.Value == 0 && oldValue50100 == scaleMaximum)
+        else if (largeKnobSlider.Value == 0 && oldLargeKnobValue == scaleMaximum)
         {
             strDirection = "POS";
         }
-        else if (oldValue50100 > obj4.Value)
+        else if (oldLargeKnobValue > largeKnobSlider.Value)
         {
             strDirection = "NEG";
         }
-        else if (oldValue50100 < obj4.Value)
+        else if (oldLargeKnobValue < largeKnobSlider.Value)
         {
             strDirection = "POS";
         }
-        oldValue50100 = obj4.Value;
-        string strString = Convert.ToInt32(iAdfStby50.Value).ToString("0000");
-        string str1;
-        string str2 = strString.Substring(0, 2);
-        str1 = strString.Substring(2, 2);
-        iIncrementDirection = Convert.ToInt32(str1);
+        oldLargeKnobValue = largeKnobSlider.Value;
+        string strStandby = Convert.ToInt32(adfStandby.Value).ToString("0000");
+        string strLowPair;
+        string strHighPair = strStandby.Substring(0, 2);
+        strLowPair = strStandby.Substring(2, 2);
+        iPairValue = Convert.ToInt32(strLowPair);
         if (strDirection == "NEG")
         {
-            if (iIncrementDirection > 0)
+            if (iPairValue > 0)
             {
-                iIncrementDirection--;
+                iPairValue--;
             }
-            else if (iIncrementDirection == 0)
+            else if (iPairValue == 0)
             {
-                iIncrementDirection = 99;
+                iPairValue = 99;
             }
         }
         else if (strDirection == "POS")
         {
-            if (iIncrementDirection < 99)
+            if (iPairValue < 99)
             {
-                iIncrementDirection++;
+                iPairValue++;
             }
-            else if (iIncrementDirection == 99)
+            else if (iPairValue == 99)
             {
-                iIncrementDirection = 0;
+                iPairValue = 0;
             }
         }
-        str1 = iIncrementDirection.ToString("00");
-        iAdfStby50.Value = double.Parse(str2 + str1);
-        donadf_DrawStandby();
+        strLowPair = iPairValue.ToString("00");
+        adfStandby.Value = double.Parse(strHighPair + strLowPair);
+        sendStandby();
     }
 
     /// <summary>
     /// A ShowBezel value in the ini overrides InstrumentSettings.showBezel. dpBezel.Checked records
     /// whether such a value exists. Recalculate redraws the scene.
     /// </summary>
-    private void writeScale()
+    private void showBezel()
     {
         if (IniFiles.ReadInstrumentIni("Bezel", "ShowBezel") != null)
         {
@@ -555,7 +555,7 @@ public sealed class RadioPanelForm : Form
     /// <summary>
     /// Each shared-memory block is opened or created, then initialized, before the tick reads it.
     /// </summary>
-    private void readSimData()
+    private void initializeMemoryMaps()
     {
         AcfSystemsData.openOrCreate();
         AcfSystemsData.initialize();
@@ -581,47 +581,47 @@ public sealed class RadioPanelForm : Form
     /// Sends active and standby in the format for the current simulator: Flight Simulator 98 gets
     /// one decimal ("0350.5"), others get four digits ("0350"). Nothing is sent while power is off.
     /// </summary>
-    private void donadf_Draw()
+    private void sendActiveAndStandby()
     {
         if (powerOn)
         {
             if (strSimulator == "Falcon_BMS" || strSimulator == "Falcon_4")
             {
-                if (iInstNumber == 1)
+                if (iAdfNumber == 1)
                 {
-                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_ACTIVE " + iAdf.Value.ToString("0000"));
-                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + iAdfStby50.Value.ToString("0000"));
+                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_ACTIVE " + adfActive.Value.ToString("0000"));
+                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + adfStandby.Value.ToString("0000"));
                 }
                 else
                 {
-                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_ACTIVE " + iAdf.Value.ToString("0000"));
-                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + iAdfStby50.Value.ToString("0000"));
+                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_ACTIVE " + adfActive.Value.ToString("0000"));
+                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + adfStandby.Value.ToString("0000"));
                 }
             }
             else if (strSimulator == "Flight Simulator 98")
             {
-                if (iInstNumber == 1)
+                if (iAdfNumber == 1)
                 {
-                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_ACTIVE " + iAdf.Value.ToString("0000.0"));
-                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + iAdfStby50.Value.ToString("0000.0"));
+                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_ACTIVE " + adfActive.Value.ToString("0000.0"));
+                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + adfStandby.Value.ToString("0000.0"));
                 }
                 else
                 {
-                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_ACTIVE " + iAdf.Value.ToString("0000.0"));
-                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + iAdfStby50.Value.ToString("0000.0"));
+                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_ACTIVE " + adfActive.Value.ToString("0000.0"));
+                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + adfStandby.Value.ToString("0000.0"));
                 }
             }
             else
             {
-                if (iInstNumber == 1)
+                if (iAdfNumber == 1)
                 {
-                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_ACTIVE " + iAdf.Value.ToString("0000"));
-                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + iAdfStby50.Value.ToString("0000"));
+                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_ACTIVE " + adfActive.Value.ToString("0000"));
+                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + adfStandby.Value.ToString("0000"));
                 }
                 else
                 {
-                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_ACTIVE " + iAdf.Value.ToString("0000"));
-                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + iAdfStby50.Value.ToString("0000"));
+                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_ACTIVE " + adfActive.Value.ToString("0000"));
+                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + adfStandby.Value.ToString("0000"));
                 }
             }
             // This pauses the UI thread for 250 ms after each send.
@@ -631,26 +631,26 @@ public sealed class RadioPanelForm : Form
 
     private void ADF_Collins_MouseUp(object sender, MouseEventArgs e)
     {
-        if (obj1.Radius != 125)
+        if (smallKnobJoint.Radius != 125)
         {
-            obj1.Radius = obj1.Radius / 1.3;
+            smallKnobJoint.Radius = smallKnobJoint.Radius / 1.3;
         }
-        if (obj3.Radius != 87.5)
+        if (largeKnobJoint.Radius != 87.5)
         {
-            obj3.Radius = obj3.Radius / 1.3;
+            largeKnobJoint.Radius = largeKnobJoint.Radius / 1.3;
         }
         Cursor.Current = Cursors.Default;
         // Clearing the flag lets the poll tick resume loading values from shared memory.
-        mouseUp = false;
+        mouseDown = false;
     }
 
     /// <summary>
     /// CheckOnClick has already toggled Checked, so the new state is stored.
     /// </summary>
-    private void dpTransparency_Click(object sender, EventArgs e)
+    private void dpDisableDragging_Click(object sender, EventArgs e)
     {
-        IniFiles.WriteInstrumentIni("Window Position", "DisableDrag", dpTransparency.Checked.ToString());
-        blnWindowPos = dpTransparency.Checked;
+        IniFiles.WriteInstrumentIni("Window Position", "DisableDrag", dpDisableDragging.Checked.ToString());
+        blnDisableDrag = dpDisableDragging.Checked;
     }
 
     /// <summary>
@@ -658,96 +658,96 @@ public sealed class RadioPanelForm : Form
     /// is tested as a unit. The standby value is split into a high pair (first two digits) and a
     /// low pair (last two digits) before the power check; nothing changes while power is off.
     /// </summary>
-    private void donadf_KeyDown(string Button)
+    private void panelButtonPressed(string button)
     {
-        string strString = Convert.ToInt32(iAdfStby50.Value).ToString("0000");
-        string str1 = strString.Substring(0, 2);
-        string str2 = strString.Substring(2, 2);
-        int iIncrementDirection;
+        string strStandby = Convert.ToInt32(adfStandby.Value).ToString("0000");
+        string strHighPair = strStandby.Substring(0, 2);
+        string strLowPair = strStandby.Substring(2, 2);
+        int iPairValue;
 
         if (powerOn)
         {
-            if (Button == "PANEL_ADF_ACT_STB" & iInstNumber == 1)
+            if (button == "PANEL_ADF_ACT_STB" & iAdfNumber == 1)
             {
-                mouseUp = true;
-                double tempValue = iAdf.Value;
-                iAdf.Value = iAdfStby50.Value;
-                iAdfStby50.Value = tempValue;
-                donadf_Draw();
-                mouseUp = false;
+                mouseDown = true;
+                double tempValue = adfActive.Value;
+                adfActive.Value = adfStandby.Value;
+                adfStandby.Value = tempValue;
+                sendActiveAndStandby();
+                mouseDown = false;
             }
-            else if (Button == "PANEL_ADF_ACT_STB" & iInstNumber == 2)
+            else if (button == "PANEL_ADF_ACT_STB" & iAdfNumber == 2)
             {
-                mouseUp = true;
-                double tempValue = iAdf.Value;
-                iAdf.Value = iAdfStby50.Value;
-                iAdfStby50.Value = tempValue;
-                donadf_Draw();
-                mouseUp = false;
+                mouseDown = true;
+                double tempValue = adfActive.Value;
+                adfActive.Value = adfStandby.Value;
+                adfStandby.Value = tempValue;
+                sendActiveAndStandby();
+                mouseDown = false;
             }
-            else if (Button == "PANEL_ADF_100_INCR" & iInstNumber == 1 | Button == "PANEL_ADF_50_INCR_1" & iInstNumber == 2)
+            else if (button == "PANEL_ADF_100_INCR" & iAdfNumber == 1 | button == "PANEL_ADF_50_INCR_1" & iAdfNumber == 2)
             {
                 // The low pair cycles through 00..99. Going down from 00 gives 99, so standby 0300
                 // becomes 0399.
-                iIncrementDirection = Convert.ToInt32(str2);
-                if (iIncrementDirection > 0)
+                iPairValue = Convert.ToInt32(strLowPair);
+                if (iPairValue > 0)
                 {
-                    iIncrementDirection--;
+                    iPairValue--;
                 }
-                else if (iIncrementDirection == 0)
+                else if (iPairValue == 0)
                 {
-                    iIncrementDirection = 99;
+                    iPairValue = 99;
                 }
-                str2 = iIncrementDirection.ToString("00");
-                iAdfStby50.Value = double.Parse(str1 + str2);
-                donadf_DrawStandby();
+                strLowPair = iPairValue.ToString("00");
+                adfStandby.Value = double.Parse(strHighPair + strLowPair);
+                sendStandby();
             }
-            else if (Button == "PANEL_ADF_100_DECR" & iInstNumber == 1 | Button == "PANEL_ADF_50_DECR_1" & iInstNumber == 2)
+            else if (button == "PANEL_ADF_100_DECR" & iAdfNumber == 1 | button == "PANEL_ADF_50_DECR_1" & iAdfNumber == 2)
             {
-                iIncrementDirection = Convert.ToInt32(str2);
-                if (iIncrementDirection < 99)
+                iPairValue = Convert.ToInt32(strLowPair);
+                if (iPairValue < 99)
                 {
-                    iIncrementDirection++;
+                    iPairValue++;
                 }
-                else if (iIncrementDirection == 99)
+                else if (iPairValue == 99)
                 {
-                    iIncrementDirection = 0;
+                    iPairValue = 0;
                 }
-                str2 = iIncrementDirection.ToString("00");
-                iAdfStby50.Value = double.Parse(str1 + str2);
-                donadf_DrawStandby();
+                strLowPair = iPairValue.ToString("00");
+                adfStandby.Value = double.Parse(strHighPair + strLowPair);
+                sendStandby();
             }
-            else if (Button == "PANEL_ADF_50_INCR" & iInstNumber == 1 | Button == "PANEL_ADF_50_INCR_2" & iInstNumber == 2)
+            else if (button == "PANEL_ADF_50_INCR" & iAdfNumber == 1 | button == "PANEL_ADF_50_INCR_2" & iAdfNumber == 2)
             {
                 // The high pair cycles between 02 and 17. Going down from 02 gives 17, and going
                 // up from 17 gives 02.
-                iIncrementDirection = Convert.ToInt32(str1);
-                if (iIncrementDirection > 2)
+                iPairValue = Convert.ToInt32(strHighPair);
+                if (iPairValue > 2)
                 {
-                    iIncrementDirection--;
+                    iPairValue--;
                 }
-                else if (iIncrementDirection == 2)
+                else if (iPairValue == 2)
                 {
-                    iIncrementDirection = 17;
+                    iPairValue = 17;
                 }
-                str1 = iIncrementDirection.ToString("00");
-                iAdfStby50.Value = double.Parse(str1 + str2);
-                donadf_DrawStandby();
+                strHighPair = iPairValue.ToString("00");
+                adfStandby.Value = double.Parse(strHighPair + strLowPair);
+                sendStandby();
             }
-            else if (Button == "PANEL_ADF_50_DECR" & iInstNumber == 1 | Button == "PANEL_ADF_50_DECR_2" & iInstNumber == 2)
+            else if (button == "PANEL_ADF_50_DECR" & iAdfNumber == 1 | button == "PANEL_ADF_50_DECR_2" & iAdfNumber == 2)
             {
-                iIncrementDirection = Convert.ToInt32(str1);
-                if (iIncrementDirection < 17)
+                iPairValue = Convert.ToInt32(strHighPair);
+                if (iPairValue < 17)
                 {
-                    iIncrementDirection++;
+                    iPairValue++;
                 }
-                else if (iIncrementDirection == 17)
+                else if (iPairValue == 17)
                 {
-                    iIncrementDirection = 2;
+                    iPairValue = 2;
                 }
-                str1 = iIncrementDirection.ToString("00");
-                iAdfStby50.Value = double.Parse(str1 + str2);
-                donadf_DrawStandby();
+                strHighPair = iPairValue.ToString("00");
+                adfStandby.Value = double.Parse(strHighPair + strLowPair);
+                sendStandby();
             }
         }
     }
@@ -760,7 +760,7 @@ public sealed class RadioPanelForm : Form
         SettingsForm optionsDialog = new SettingsForm();
         optionsDialog.ShowDialog();
         optionsDialog.Dispose();
-        instrumentEvents();
+        readOptions();
     }
 
     /// <summary>
@@ -777,12 +777,12 @@ public sealed class RadioPanelForm : Form
     /// values are loaded only while powered and while no mouse interaction is flagged, so a knob
     /// turn is not overwritten mid-gesture. Any exception is discarded so the timer keeps running.
     /// </summary>
-    private void RadioADFCollins_ActionCauseToENG(object sender, EventArgs e)
+    private void timer1_Tick(object sender, EventArgs e)
     {
         // Holds the button names for both instances, because instance 1 and instance 2 use
         // different names for the same action. The duplicated first entry does not change the
         // Contains result.
-        string[] strButtonLoop = { "PANEL_ADF_ACT_STB", "PANEL_ADF_ACT_STB", "PANEL_ADF_50_DECR", "PANEL_ADF_100_DECR", "PANEL_ADF_50_INCR", "PANEL_ADF_100_INCR", "PANEL_ADF_50_DECR_2", "PANEL_ADF_50_DECR_1", "PANEL_ADF_50_INCR_2", "PANEL_ADF_50_INCR_1" };
+        string[] strPanelButtons = { "PANEL_ADF_ACT_STB", "PANEL_ADF_ACT_STB", "PANEL_ADF_50_DECR", "PANEL_ADF_100_DECR", "PANEL_ADF_50_INCR", "PANEL_ADF_100_INCR", "PANEL_ADF_50_DECR_2", "PANEL_ADF_50_DECR_1", "PANEL_ADF_50_INCR_2", "PANEL_ADF_50_INCR_1" };
         try
         {
             EnviroData.read();
@@ -790,44 +790,44 @@ public sealed class RadioPanelForm : Form
             RadioData.read();
             MiscData.read();
             strSimulator = MiscData.data.Simulator;
-            if (powerOn && !mouseUp)
+            if (powerOn && !mouseDown)
             {
-                if (iInstNumber == 1)
+                if (iAdfNumber == 1)
                 {
                     if (strSimulator == "Falcon_BMS" || strSimulator == "Falcon_4")
                     {
-                        iAdf.Value = RadioData.data.ADF1;
-                        iAdfStby50.Value = RadioData.data.ADF1STBY;
+                        adfActive.Value = RadioData.data.ADF1;
+                        adfStandby.Value = RadioData.data.ADF1STBY;
                     }
                     else if (strSimulator == "Flight Simulator 98")
                     {
                         // Flight Simulator 98 values are stored in tenths, so 3505 becomes 350.5.
-                        // donadf_Draw sends these back with the matching "0000.0" format.
-                        iAdf.Value = RadioData.data.ADF1 / 10.0;
-                        iAdfStby50.Value = RadioData.data.ADF1STBY / 10.0;
+                        // sendActiveAndStandby sends these back with the matching "0000.0" format.
+                        adfActive.Value = RadioData.data.ADF1 / 10.0;
+                        adfStandby.Value = RadioData.data.ADF1STBY / 10.0;
                     }
                     else
                     {
-                        iAdf.Value = RadioData.data.ADF1;
-                        iAdfStby50.Value = RadioData.data.ADF1STBY;
+                        adfActive.Value = RadioData.data.ADF1;
+                        adfStandby.Value = RadioData.data.ADF1STBY;
                     }
                 }
-                else if (iInstNumber == 2)
+                else if (iAdfNumber == 2)
                 {
                     if (strSimulator == "Falcon_BMS" || strSimulator == "Falcon_4")
                     {
-                        iAdf.Value = RadioData.data.ADF2;
-                        iAdfStby50.Value = RadioData.data.ADF2STBY;
+                        adfActive.Value = RadioData.data.ADF2;
+                        adfStandby.Value = RadioData.data.ADF2STBY;
                     }
                     else if (strSimulator == "Flight Simulator 98")
                     {
-                        iAdf.Value = RadioData.data.ADF2 / 10.0;
-                        iAdfStby50.Value = RadioData.data.ADF2STBY / 10.0;
+                        adfActive.Value = RadioData.data.ADF2 / 10.0;
+                        adfStandby.Value = RadioData.data.ADF2STBY / 10.0;
                     }
                     else
                     {
-                        iAdf.Value = RadioData.data.ADF2;
-                        iAdfStby50.Value = RadioData.data.ADF2STBY;
+                        adfActive.Value = RadioData.data.ADF2;
+                        adfStandby.Value = RadioData.data.ADF2STBY;
                     }
                 }
             }
@@ -837,9 +837,9 @@ public sealed class RadioPanelForm : Form
             ButtonData.getButtonPress();
             // Only the listed names are consumed. The press is removed after handling so the next
             // tick does not repeat it, and other presses stay in ButtonData.
-            if (strButtonLoop.Contains(ButtonData.data.ButtonPressed))
+            if (strPanelButtons.Contains(ButtonData.data.ButtonPressed))
             {
-                donadf_KeyDown(ButtonData.data.ButtonPressed);
+                panelButtonPressed(ButtonData.data.ButtonPressed);
                 ButtonData.removeButtonPress();
             }
             if (InstrumentSettings.instrumentLighting == "Off")
@@ -856,41 +856,41 @@ public sealed class RadioPanelForm : Form
         }
     }
 
-    private void donadf_DrawStandby()
+    private void sendStandby()
     {
         if (powerOn)
         {
             if (strSimulator == "Falcon_BMS" || strSimulator == "Falcon_4")
             {
-                if (iInstNumber == 1)
+                if (iAdfNumber == 1)
                 {
-                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + iAdfStby50.Value.ToString("0000"));
+                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + adfStandby.Value.ToString("0000"));
                 }
                 else
                 {
-                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + iAdfStby50.Value.ToString("0000"));
+                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + adfStandby.Value.ToString("0000"));
                 }
             }
             else if (strSimulator == "Flight Simulator 98")
             {
-                if (iInstNumber == 1)
+                if (iAdfNumber == 1)
                 {
-                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + iAdfStby50.Value.ToString("0000.0"));
+                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + adfStandby.Value.ToString("0000.0"));
                 }
                 else
                 {
-                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + iAdfStby50.Value.ToString("0000.0"));
+                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + adfStandby.Value.ToString("0000.0"));
                 }
             }
             else
             {
-                if (iInstNumber == 1)
+                if (iAdfNumber == 1)
                 {
-                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + iAdfStby50.Value.ToString("0000"));
+                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + adfStandby.Value.ToString("0000"));
                 }
                 else
                 {
-                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + iAdfStby50.Value.ToString("0000"));
+                    SimulatorLink.iSendSocketMessageUDP("PANEL_ADF_STANDBY " + adfStandby.Value.ToString("0000"));
                 }
             }
         }
@@ -902,7 +902,7 @@ public sealed class RadioPanelForm : Form
     }
 
     /// <summary>
-    /// CheckOnClick has already toggled Checked when this runs. writeScale then re-reads the ini so
+    /// CheckOnClick has already toggled Checked when this runs. showBezel then re-reads the ini so
     /// the bezel and menu text follow.
     /// </summary>
     private void dpBezel_Click(object sender, EventArgs e)
@@ -919,7 +919,7 @@ public sealed class RadioPanelForm : Form
         {
             IniFiles.WriteInstrumentIni("Bezel", null, null);
         }
-        writeScale();
+        showBezel();
     }
 
     /// <summary>
@@ -959,7 +959,7 @@ public sealed class RadioPanelForm : Form
         indicatorWidget1 = new IndicatorWidget();
         contextMenuStrip1 = new ContextMenuStrip(components);
         dpDisplayPanel = new ToolStripMenuItem();
-        dpTransparency = new ToolStripMenuItem();
+        dpDisableDragging = new ToolStripMenuItem();
         dpBezel = new ToolStripMenuItem();
         toolStripSeparator1 = new ToolStripSeparator();
         restoreWindowsPositions = new ToolStripMenuItem();
@@ -984,7 +984,7 @@ public sealed class RadioPanelForm : Form
         indicatorWidget1.MouseMove += new MouseEventHandler(indicatorWidget1_MouseMove);
         indicatorWidget1.MouseUp += new MouseEventHandler(ADF_Collins_MouseUp);
         contextMenuStrip1.Font = new Font("Segoe UI", 9f);
-        contextMenuStrip1.Items.AddRange(new ToolStripItem[] { dpDisplayPanel, dpTransparency, dpBezel, toolStripSeparator1, restoreWindowsPositions, toolStripSeparator2, closeToolStripMenuItem1 });
+        contextMenuStrip1.Items.AddRange(new ToolStripItem[] { dpDisplayPanel, dpDisableDragging, dpBezel, toolStripSeparator1, restoreWindowsPositions, toolStripSeparator2, closeToolStripMenuItem1 });
         contextMenuStrip1.Name = "contextMenuStrip1";
         contextMenuStrip1.Size = new Size(186, 126);
         dpDisplayPanel.Image = (Image)resources.GetObject("dpDisplayPanel.Image");
@@ -993,14 +993,14 @@ public sealed class RadioPanelForm : Form
         dpDisplayPanel.Text = "Reset Size";
         dpDisplayPanel.ToolTipText = "Reset window scale to default";
         dpDisplayPanel.Click += new EventHandler(this.dpDisplayPanel_Click);
-        dpTransparency.CheckOnClick = true;
-        dpTransparency.Image = (Image)resources.GetObject("dpTransparency.Image");
-        dpTransparency.ImageAlign = ContentAlignment.MiddleLeft;
-        dpTransparency.Name = "dpTransparency";
-        dpTransparency.Size = new Size(185, 22);
-        dpTransparency.Text = "Disable Dragging";
-        dpTransparency.ToolTipText = "Prevent instrument from being moved\r\nScroll wheel can still be used to increase/decrease\r\nthe window size";
-        dpTransparency.Click += new EventHandler(dpTransparency_Click);
+        dpDisableDragging.CheckOnClick = true;
+        dpDisableDragging.Image = (Image)resources.GetObject("dpDisableDragging.Image");
+        dpDisableDragging.ImageAlign = ContentAlignment.MiddleLeft;
+        dpDisableDragging.Name = "dpDisableDragging";
+        dpDisableDragging.Size = new Size(185, 22);
+        dpDisableDragging.Text = "Disable Dragging";
+        dpDisableDragging.ToolTipText = "Prevent instrument from being moved\r\nScroll wheel can still be used to increase/decrease\r\nthe window size";
+        dpDisableDragging.Click += new EventHandler(dpDisableDragging_Click);
         dpBezel.CheckOnClick = true;
         dpBezel.Image = (Image)resources.GetObject("dpBezel.Image");
         dpBezel.Name = "dpBezel";
@@ -1022,7 +1022,7 @@ public sealed class RadioPanelForm : Form
         closeToolStripMenuItem1.Text = "Close";
         closeToolStripMenuItem1.ToolTipText = "Close this instrument";
         closeToolStripMenuItem1.Click += new EventHandler(closeToolStripMenuItem1_Click);
-        timer1.Tick += new EventHandler(RadioADFCollins_ActionCauseToENG);
+        timer1.Tick += new EventHandler(timer1_Tick);
         AutoScaleDimensions = new SizeF(6f, 13f);
         AutoScaleMode = AutoScaleMode.Font;
         BackColor = Color.DarkSlateGray;

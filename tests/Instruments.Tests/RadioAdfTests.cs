@@ -77,7 +77,7 @@ public sealed class RadioAdfTests : Harness
             Radio(350, 1700);
             RadioPanelForm form = Start<RadioPanelForm>();
             Until(() => !Element<Group>(form, "LightRight").Visible);
-            MenuItem(form, "dpTransparency").PerformClick();
+            MenuItem(form, "dpDisableDragging").PerformClick();
             foreach (string position in new[] { "UP", "DOWN", "STBY", "TST" })
             {
                 Click(form, 160, 120);
