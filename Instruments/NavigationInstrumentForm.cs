@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
 using System.Drawing;
@@ -14,34 +13,34 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
 {
     bool panelLocked = false;
     /// <summary>
-    /// Each step field is the per-tick increment for the animation counter beside it. The counter
-    /// is the number of 50 ms ticks left. timerInstrument_Tick applies one step and decrements it.
+    /// Each step field is the per-tick increment for the ticks-left counter beside it, the number of
+    /// 50 ms ticks left. timerInstrument_Tick applies one step and decrements the counter.
     /// </summary>
-    double step;
-    int pilotHeadingPlus;
-    double step2;
-    int copilotHeadingPlus;
-    double step4;
-    int copilotCourseHeadingPlus;
-    double step3;
-    int pilotCourseHeadingPlus;
-    double step5;
-    int pilotDevationPlus;
+    double headingStep;
+    int headingTicksLeft;
+    double headingBugStep;
+    int headingBugTicksLeft;
+    double adfStep;
+    int adfTicksLeft;
+    double courseStep;
+    int courseTicksLeft;
+    double deviationStep;
+    int deviationTicksLeft;
     bool hideInstrument = false;
     Slider headingCard;
-    static Slider sessionTimerSlider;
-    PerpetuumSoft.Instrumentation.Model.Label serialLabel;
+    static Slider headingBug;
+    PerpetuumSoft.Instrumentation.Model.Label navIdLabel;
     Slider washOut;
-    Slider ELEV;
-    Slider IlsVerticalDeviation;
-    Slider IlsHorizontalDeviation;
+    Slider navSource;
+    Slider courseDeviation;
+    Slider groundSpeed;
     Needle roll;
     Needle pitchNeedle;
-    static Slider maxWashout;
-    static Slider tCAS;
-    Slider ASI;
-    Slider mach;
-    Slider tas;
+    static Slider course;
+    static Slider adfNeedle;
+    Slider dme;
+    Slider distance;
+    Slider timeToStation;
     Group hsiGroup;
     double speed;
     private System.ComponentModel.IContainer components;
@@ -177,10 +176,10 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
         int xPosition = this.Location.X - xScreen;
         int yPosition = this.Location.Y - yScreen;
 
-        IniFiles.WriteInstrumentIni(StringTable.ao(520906417), StringTable.ao(520906400), (screenNumber).ToString());
-        IniFiles.WriteInstrumentIni(StringTable.ao(520906417), StringTable.ao(520906322), (xPosition).ToString());
-        IniFiles.WriteInstrumentIni(StringTable.ao(520906417), StringTable.ao(520906330), (yPosition).ToString());
-        IniFiles.WriteInstrumentIni(StringTable.ao(520906417), StringTable.ao(520906306), (contextMenuStrip_toolStripMenuItem_panelLock.Checked).ToString());
+        IniFiles.WriteInstrumentIni(StringTable.ao(520906417), StringTable.ao(520906400), screenNumber.ToString());
+        IniFiles.WriteInstrumentIni(StringTable.ao(520906417), StringTable.ao(520906322), xPosition.ToString());
+        IniFiles.WriteInstrumentIni(StringTable.ao(520906417), StringTable.ao(520906330), yPosition.ToString());
+        IniFiles.WriteInstrumentIni(StringTable.ao(520906417), StringTable.ao(520906306), contextMenuStrip_toolStripMenuItem_panelLock.Checked.ToString());
         IniFiles.WriteInstrumentIni(StringTable.ao(520906317), StringTable.ao(520906360), imageScale.ToString());
 
     }
@@ -245,26 +244,26 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
         // Objects are looked up by name in the instrumentation stream. A missing name or a wrong
         // type yields null, which makes the next use throw.
         headingCard = widget_ehsi.Instrument.GetObject("hsi") as Slider;
-        sessionTimerSlider = widget_ehsi.Instrument.GetObject("hrs6100") as Slider;
-        serialLabel = widget_ehsi.Instrument.GetObject("serial") as PerpetuumSoft.Instrumentation.Model.Label;
-        serialLabel.Text = "";
+        headingBug = widget_ehsi.Instrument.GetObject("hrs6100") as Slider;
+        navIdLabel = widget_ehsi.Instrument.GetObject("serial") as PerpetuumSoft.Instrumentation.Model.Label;
+        navIdLabel.Text = "";
 
         washOut = widget_ehsi.Instrument.GetObject("swtMax") as Slider;
-        ELEV = widget_ehsi.Instrument.GetObject("tab") as Slider;
-        IlsVerticalDeviation = widget_ehsi.Instrument.GetObject("gsneedle") as Slider;
-        IlsHorizontalDeviation = widget_ehsi.Instrument.GetObject("vorneedle") as Slider;
+        navSource = widget_ehsi.Instrument.GetObject("tab") as Slider;
+        courseDeviation = widget_ehsi.Instrument.GetObject("gsneedle") as Slider;
+        groundSpeed = widget_ehsi.Instrument.GetObject("vorneedle") as Slider;
         roll = widget_ehsi.Instrument.GetObject("rollneedle") as Needle;
         pitchNeedle = widget_ehsi.Instrument.GetObject("pitchneedle") as Needle;
 
-        maxWashout = widget_ehsi.Instrument.GetObject("maxwashout") as Slider;
-        tCAS = widget_ehsi.Instrument.GetObject("swtCAS") as Slider;
-        ASI = widget_ehsi.Instrument.GetObject("ias1") as Slider;
-        mach = widget_ehsi.Instrument.GetObject("ias2") as Slider;
-        tas = widget_ehsi.Instrument.GetObject("tas-mach") as Slider;
+        course = widget_ehsi.Instrument.GetObject("maxwashout") as Slider;
+        adfNeedle = widget_ehsi.Instrument.GetObject("swtCAS") as Slider;
+        dme = widget_ehsi.Instrument.GetObject("ias1") as Slider;
+        distance = widget_ehsi.Instrument.GetObject("ias2") as Slider;
+        timeToStation = widget_ehsi.Instrument.GetObject("tas-mach") as Slider;
         hsiGroup = widget_ehsi.Instrument.GetObject("gHSI") as Group;
 
         // Sets an initial value and redraws once before settings and data arrive.
-        ASI.Value = 1;
+        dme.Value = 1;
         widget_ehsi.Instrument.Recalculate();
 
         // Order matters: settings first, then window placement, then shared memory. The timers
@@ -323,11 +322,11 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
         }
         if (IniFiles.ReadInstrumentIni(StringTable.ao(520905949), StringTable.ao(520905885)) != null)
         {
-            iasTasDataSource = IniFiles.ReadInstrumentIni(StringTable.ao(520905949), StringTable.ao(520905885));
+            headingSource = IniFiles.ReadInstrumentIni(StringTable.ao(520905949), StringTable.ao(520905885));
         }
         else
         {
-            iasTasDataSource = StringTable.ao(520905898);
+            headingSource = StringTable.ao(520905898);
         }
         if (IniFiles.ReadInstrumentIni(StringTable.ao(520905949), StringTable.ao(520905976)) != null)
         {
@@ -389,7 +388,7 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
     }
 
     //======================================================================
-    private void contextMenuStrip_setupMenu_saveIni(object sender, EventArgs e)
+    private void contextMenuStrip_toolStripMenuItem_configurePanel_Click(object sender, EventArgs e)
     {
         InstrumentSelectForm setupWindow = new InstrumentSelectForm();
         setupWindow.ShowDialog();
@@ -404,7 +403,7 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
     {
         // CheckOnClick has already toggled Checked before Click fires, so this stores and applies
         // the new state at once.
-        IniFiles.WriteInstrumentIni(StringTable.ao(520906417), StringTable.ao(520906306), (contextMenuStrip_toolStripMenuItem_panelLock.Checked).ToString());
+        IniFiles.WriteInstrumentIni(StringTable.ao(520906417), StringTable.ao(520906306), contextMenuStrip_toolStripMenuItem_panelLock.Checked.ToString());
         panelLocked = contextMenuStrip_toolStripMenuItem_panelLock.Checked;
     }
 
@@ -416,11 +415,11 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
 
         // Runs every 50 ms (see InitializeComponent). It moves each value one step toward the
         // target chosen in timerRead_Tick.
-        if (pilotHeadingPlus > 0)
+        if (headingTicksLeft > 0)
         {
             // Works in positive degrees and then negates back. A single wrap is enough because a
             // step never exceeds 200 / stepCount. An exact 0 maps to 360.
-            tempDegreeCalc = (headingCard.Value * -1) + step;
+            tempDegreeCalc = (headingCard.Value * -1) + headingStep;
             if (tempDegreeCalc >= 360)
             {
                 headingCard.Value = (tempDegreeCalc - 360) * -1;
@@ -433,70 +432,67 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
             {
                 headingCard.Value = (tempDegreeCalc) * -1;
             }
-            pilotHeadingPlus--;
+            headingTicksLeft--;
         }
 
-        if (copilotHeadingPlus > 0)
+        if (headingBugTicksLeft > 0)
         {
-            tempDegreeCalc = sessionTimerSlider.Value;
-            tempDegreeCalc = tempDegreeCalc + step2;
+            tempDegreeCalc = headingBug.Value + headingBugStep;
             if (tempDegreeCalc >= 360)
             {
-                sessionTimerSlider.Value = tempDegreeCalc - 360;
+                headingBug.Value = tempDegreeCalc - 360;
             }
             else if (tempDegreeCalc <= 0)
             {
-                sessionTimerSlider.Value = 360 + tempDegreeCalc;
+                headingBug.Value = 360 + tempDegreeCalc;
             }
             else
             {
-                sessionTimerSlider.Value = tempDegreeCalc;
+                headingBug.Value = tempDegreeCalc;
             }
-            copilotHeadingPlus--;
+            headingBugTicksLeft--;
         }
 
-        if (pilotCourseHeadingPlus > 0)
+        if (courseTicksLeft > 0)
         {
-            tempDegreeCalc = maxWashout.Value;
-            tempDegreeCalc = tempDegreeCalc + step3;
+            tempDegreeCalc = course.Value + courseStep;
             if (tempDegreeCalc >= 360)
             {
-                maxWashout.Value = tempDegreeCalc - 360;
+                course.Value = tempDegreeCalc - 360;
             }
             else if (tempDegreeCalc <= 0)
             {
-                maxWashout.Value = 360 + tempDegreeCalc;
+                course.Value = 360 + tempDegreeCalc;
             }
             else
             {
-                maxWashout.Value = tempDegreeCalc;
+                course.Value = tempDegreeCalc;
             }
-            pilotCourseHeadingPlus--;
+            courseTicksLeft--;
         }
 
-        if (copilotCourseHeadingPlus > 0)
+        if (adfTicksLeft > 0)
         {
-            tempDegreeCalc = tCAS.Value;
-            tempDegreeCalc = tempDegreeCalc + step4;
+            tempDegreeCalc = adfNeedle.Value + adfStep;
             if (tempDegreeCalc >= 360)
             {
-                tCAS.Value = tempDegreeCalc - 360;
+                adfNeedle.Value = tempDegreeCalc - 360;
             }
             else if (tempDegreeCalc <= 0)
             {
-                tCAS.Value = 360 + tempDegreeCalc;
+                adfNeedle.Value = 360 + tempDegreeCalc;
             }
             else
             {
-                tCAS.Value = tempDegreeCalc;
+                adfNeedle.Value = tempDegreeCalc;
             }
-            copilotCourseHeadingPlus--;
+            adfTicksLeft--;
         }
 
-        if (pilotDevationPlus > 0)
+        if (deviationTicksLeft > 0)
         {
-            IlsVerticalDeviation.Value = IlsVerticalDeviation.Value + step5;
-            pilotDevationPlus--;
+            courseDeviation.Value = courseDeviation.Value + deviationStep;
+            deviationTicksLeft--;
         }
     }
 
@@ -530,41 +526,41 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
     {
         if (navMode == 0)
         {
-            serialLabel.Text = nav1ID;
+            navIdLabel.Text = nav1ID;
         }
         else if (navMode == 1)
         {
-            serialLabel.Text = nav2ID;
+            navIdLabel.Text = nav2ID;
         }
         else if (navMode == 2)
         {
-            serialLabel.Text = gpsID;
+            navIdLabel.Text = gpsID;
         }
     }
 
     //======================================================================
-    private void calculateVS(double dist, double alt)
+    private void calculateTimeToStation(double speed, double dist)
     {
         // The second argument is divided by the first, times 60. The result is rounded and capped
         // at 99. Example: (120, 5) gives 2.5, which Math.Round rounds half-to-even to 2. A zero or
         // negative input shows 0 and avoids division by zero.
-        if ((dist > 0) && (alt > 0))
+        if ((speed > 0) && (dist > 0))
         {
 
-            if ((alt / dist) * 60 >= 99)
+            if ((dist / speed) * 60 >= 99)
             {
-                tas.Value = 99;
+                timeToStation.Value = 99;
             }
             else
             {
-                tas.Value = Math.Round((alt / dist) * 60);
+                timeToStation.Value = Math.Round((dist / speed) * 60);
             }
 
 
         }
         else
         {
-            tas.Value = 0;
+            timeToStation.Value = 0;
         }
 
     }
@@ -590,106 +586,106 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
         // status socket before the command goes to the simulator.
         if (switchData == StringTable.ao(520906601))
         {
-            if ((maxWashout.Value - 1) < 0)
+            if ((course.Value - 1) < 0)
             {
-                maxWashout.Value = maxWashout.Value - 1 + 360;
+                course.Value = course.Value - 1 + 360;
             }
             else
             {
-                maxWashout.Value = maxWashout.Value - 1;
+                course.Value = course.Value - 1;
             }
-            StatusSocket.sendInstrumentJ(StringTable.ao(520906522) + maxWashout.Value);
+            StatusSocket.sendInstrumentStatus(StringTable.ao(520906522) + course.Value);
             CommandSocket.sendToSituation3K(StringTable.ao(520906497));
         }
         else if (switchData == StringTable.ao(520906546))
         {
-            if ((maxWashout.Value - 1) < 0)
+            if ((course.Value - 1) < 0)
             {
-                maxWashout.Value = maxWashout.Value - 1 + 360;
+                course.Value = course.Value - 1 + 360;
             }
             else
             {
-                maxWashout.Value = maxWashout.Value - 1;
+                course.Value = course.Value - 1;
             }
-            StatusSocket.sendInstrumentJ(StringTable.ao(520906557) + maxWashout.Value);
+            StatusSocket.sendInstrumentStatus(StringTable.ao(520906557) + course.Value);
             CommandSocket.sendToSituation3K(StringTable.ao(520906542));
         }
         else if (switchData == StringTable.ao(520904921))
         {
-            if ((maxWashout.Value + 1) > 360)
+            if ((course.Value + 1) > 360)
             {
-                maxWashout.Value = maxWashout.Value + 1 - 360;
+                course.Value = course.Value + 1 - 360;
             }
             else
             {
-                maxWashout.Value = maxWashout.Value + 1;
+                course.Value = course.Value + 1;
             }
-            StatusSocket.sendInstrumentJ(StringTable.ao(520906522) + maxWashout.Value);
+            StatusSocket.sendInstrumentStatus(StringTable.ao(520906522) + course.Value);
             CommandSocket.sendToSituation3K(StringTable.ao(520904906));
         }
         else if (switchData == StringTable.ao(520904951))
         {
-            if ((maxWashout.Value + 1) > 360)
+            if ((course.Value + 1) > 360)
             {
-                maxWashout.Value = maxWashout.Value + 1 - 360;
+                course.Value = course.Value + 1 - 360;
             }
             else
             {
-                maxWashout.Value = maxWashout.Value + 1;
+                course.Value = course.Value + 1;
             }
-            StatusSocket.sendInstrumentJ(StringTable.ao(520906557) + maxWashout.Value);
+            StatusSocket.sendInstrumentStatus(StringTable.ao(520906557) + course.Value);
             CommandSocket.sendToSituation3K(StringTable.ao(520904934));
         }
         else if (switchData == StringTable.ao(520904849))
         {
-            if ((sessionTimerSlider.Value - 1) < 0)
+            if ((headingBug.Value - 1) < 0)
             {
-                sessionTimerSlider.Value = sessionTimerSlider.Value - 1 + 360;
+                headingBug.Value = headingBug.Value - 1 + 360;
             }
             else
             {
-                sessionTimerSlider.Value = sessionTimerSlider.Value - 1;
+                headingBug.Value = headingBug.Value - 1;
             }
-            StatusSocket.sendInstrumentJ(StringTable.ao(520904834) + sessionTimerSlider.Value);
+            StatusSocket.sendInstrumentStatus(StringTable.ao(520904834) + headingBug.Value);
             CommandSocket.sendToSituation3K(StringTable.ao(520904841));
         }
         else if (switchData == StringTable.ao(520904890))
         {
-            if ((sessionTimerSlider.Value - 1) < 0)
+            if ((headingBug.Value - 1) < 0)
             {
-                sessionTimerSlider.Value = sessionTimerSlider.Value - 1 + 360;
+                headingBug.Value = headingBug.Value - 1 + 360;
             }
             else
             {
-                sessionTimerSlider.Value = sessionTimerSlider.Value - 1;
+                headingBug.Value = headingBug.Value - 1;
             }
-            StatusSocket.sendInstrumentJ(StringTable.ao(520904869) + sessionTimerSlider.Value);
+            StatusSocket.sendInstrumentStatus(StringTable.ao(520904869) + headingBug.Value);
             CommandSocket.sendToSituation3K(StringTable.ao(520904790));
         }
         else if (switchData == StringTable.ao(520904769))
         {
-            if ((sessionTimerSlider.Value + 1) > 360)
+            if ((headingBug.Value + 1) > 360)
             {
-                sessionTimerSlider.Value = sessionTimerSlider.Value + 1 - 360;
+                headingBug.Value = headingBug.Value + 1 - 360;
             }
             else
             {
-                sessionTimerSlider.Value = sessionTimerSlider.Value + 1;
+                headingBug.Value = headingBug.Value + 1;
             }
-            StatusSocket.sendInstrumentJ(StringTable.ao(520904834) + sessionTimerSlider.Value);
+            StatusSocket.sendInstrumentStatus(StringTable.ao(520904834) + headingBug.Value);
             CommandSocket.sendToSituation3K(StringTable.ao(520904818));
         }
         else if (switchData == StringTable.ao(520904831))
         {
-            if ((sessionTimerSlider.Value + 1) > 360)
+            if ((headingBug.Value + 1) > 360)
             {
-                sessionTimerSlider.Value = sessionTimerSlider.Value + 1 - 360;
+                headingBug.Value = headingBug.Value + 1 - 360;
             }
             else
             {
-                sessionTimerSlider.Value = sessionTimerSlider.Value + 1;
+                headingBug.Value = headingBug.Value + 1;
             }
-            StatusSocket.sendInstrumentJ(StringTable.ao(520904869) + sessionTimerSlider.Value);
+            StatusSocket.sendInstrumentStatus(StringTable.ao(520904869) + headingBug.Value);
             CommandSocket.sendToSituation3K(StringTable.ao(520904814));
         }
     }
@@ -740,8 +736,8 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
 
         // Rebuilt on every tick. Only entries that also match a branch in Switches change
         // anything. The others are still consumed by removeButtonPress.
-        string[] s1LeftArraySwitches = { StringTable.ao(520904729), StringTable.ao(520904714), StringTable.ao(520904921), StringTable.ao(520906601) };
-        string[] s2RightArraySwitches = { StringTable.ao(520904759), StringTable.ao(520904742), StringTable.ao(520904951), StringTable.ao(520906546) };
+        string[] pilotSwitches = { StringTable.ao(520904729), StringTable.ao(520904714), StringTable.ao(520904921), StringTable.ao(520906601) };
+        string[] copilotSwitches = { StringTable.ao(520904759), StringTable.ao(520904742), StringTable.ao(520904951), StringTable.ao(520906546) };
 
         try
         {
@@ -758,73 +754,73 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
             //
             // PILOT HEADING CONTROL
             //
-            double currentHeading = 0;
+            double target = 0;
             // The heading source depends on the side, the configured source and the simulator
             // type. If the simulator does not match, the vacuum pilot heading is always used.
             if (pilotSideSelection == StringTable.ao(520905932))
             {
-                if (iasTasDataSource == StringTable.ao(520905870))
+                if (headingSource == StringTable.ao(520905870))
                 {
-                    currentHeading = FlightData.data.VacuumHeadingPilot;
+                    target = FlightData.data.VacuumHeadingPilot;
                 }
-                else if (iasTasDataSource == StringTable.ao(520905915))
+                else if (headingSource == StringTable.ao(520905915))
                 {
                     if (MiscData.data.Simulator == StringTable.ao(520905169))
                     {
-                        currentHeading = FlightData.data.ElectricHeadingPilot;
+                        target = FlightData.data.ElectricHeadingPilot;
                     }
                     else
                     {
-                        currentHeading = FlightData.data.VacuumHeadingPilot;
+                        target = FlightData.data.VacuumHeadingPilot;
                     }
                 }
-                else if (iasTasDataSource == StringTable.ao(520905898))
+                else if (headingSource == StringTable.ao(520905898))
                 {
                     if (MiscData.data.Simulator == StringTable.ao(520905169))
                     {
-                        currentHeading = FlightData.data.AHARSHeadingPilot;
+                        target = FlightData.data.AHARSHeadingPilot;
                     }
                     else
                     {
-                        currentHeading = FlightData.data.VacuumHeadingPilot;
+                        target = FlightData.data.VacuumHeadingPilot;
                     }
                 }
             }
             else
             {
-                if (iasTasDataSource == StringTable.ao(520905870))
+                if (headingSource == StringTable.ao(520905870))
                 {
                     if (MiscData.data.Simulator == StringTable.ao(520905169))
                     {
-                        currentHeading = FlightData.data.VacuumHeadingCopilot;
+                        target = FlightData.data.VacuumHeadingCopilot;
                     }
                     else
                     {
-                        currentHeading = FlightData.data.VacuumHeadingPilot;
+                        target = FlightData.data.VacuumHeadingPilot;
                     }
 
                 }
-                else if (iasTasDataSource == StringTable.ao(520905915))
+                else if (headingSource == StringTable.ao(520905915))
                 {
                     if (MiscData.data.Simulator == StringTable.ao(520905169))
                     {
-                        currentHeading = FlightData.data.ElectricHeadingCopilot;
+                        target = FlightData.data.ElectricHeadingCopilot;
                     }
                     else
                     {
-                        currentHeading = FlightData.data.VacuumHeadingPilot;
+                        target = FlightData.data.VacuumHeadingPilot;
                     }
 
                 }
-                else if (iasTasDataSource == StringTable.ao(520905898))
+                else if (headingSource == StringTable.ao(520905898))
                 {
                     if (MiscData.data.Simulator == StringTable.ao(520905169))
                     {
-                        currentHeading = FlightData.data.AHARSHeadingCopilot;
+                        target = FlightData.data.AHARSHeadingCopilot;
                     }
                     else
                     {
-                        currentHeading = FlightData.data.VacuumHeadingPilot;
+                        target = FlightData.data.VacuumHeadingPilot;
                     }
 
                 }
@@ -832,44 +828,44 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
 
             // The heading card holds the negated heading, so it is negated back before comparing.
             // The course, selected-heading and ADF sliders are stored unnegated.
-            double tmpClosePilot = (headingCard.Value * -1);
+            double shownHeading = (headingCard.Value * -1);
 
             // The animation is re-armed on every read. Each read restarts the countdown at
             // stepCount from the currently displayed value, so the needle still converges if reads
             // come faster than stepCount × 50 ms.
-            if (currentHeading != tmpClosePilot)
+            if (target != shownHeading)
             {
-                pilotHeadingPlus = stepCount;
-                if (currentHeading > tmpClosePilot)
+                headingTicksLeft = stepCount;
+                if (target > shownHeading)
                 {
                     // Goes the short way round the dial. A gap over 200° is turned into the
                     // complementary turn. Example: heading 350, card at 10: the gap of 340 becomes
                     // -20, so with stepCount 10 the step is -2 per tick.
-                    if ((currentHeading - tmpClosePilot) > 200)
+                    if ((target - shownHeading) > 200)
                     {
-                        step = ((currentHeading - tmpClosePilot) - 360) / pilotHeadingPlus;
+                        headingStep = ((target - shownHeading) - 360) / headingTicksLeft;
                     }
                     else
                     {
-                        step = (currentHeading - tmpClosePilot) / pilotHeadingPlus;
+                        headingStep = (target - shownHeading) / headingTicksLeft;
                     }
                 }
-                else if (currentHeading < tmpClosePilot)
+                else if (target < shownHeading)
                 {
-                    if ((tmpClosePilot - currentHeading) > 200)
+                    if ((shownHeading - target) > 200)
                     {
-                        step = (currentHeading + 360 - tmpClosePilot) / pilotHeadingPlus;
+                        headingStep = (target + 360 - shownHeading) / headingTicksLeft;
                     }
                     else
                     {
-                        step = (currentHeading - tmpClosePilot) / pilotHeadingPlus;
+                        headingStep = (target - shownHeading) / headingTicksLeft;
                     }
                 }
             }
             else
             {
-                pilotHeadingPlus = 0;
-                step = 0;
+                headingTicksLeft = 0;
+                headingStep = 0;
             }
 
 
@@ -878,49 +874,49 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
             //
             if (pilotSideSelection == StringTable.ao(520905932))
             {
-                currentHeading = AutoPilotData.data.HeadingSelectedPilot;
+                target = AutoPilotData.data.HeadingSelectedPilot;
             }
             else if (MiscData.data.Simulator == StringTable.ao(520905169))
             {
-                currentHeading = AutoPilotData.data.HeadingSelectedCopilot;
+                target = AutoPilotData.data.HeadingSelectedCopilot;
             }
             else
             {
-                currentHeading = AutoPilotData.data.HeadingSelectedPilot;
+                target = AutoPilotData.data.HeadingSelectedPilot;
             }
 
-            double tmpCloseCopilot = sessionTimerSlider.Value;
+            double shownHeadingBug = headingBug.Value;
 
-            if (currentHeading != tmpCloseCopilot)
+            if (target != shownHeadingBug)
             {
-                copilotHeadingPlus = stepCount;
-                if (currentHeading > tmpCloseCopilot)
+                headingBugTicksLeft = stepCount;
+                if (target > shownHeadingBug)
                 {
-                    if ((currentHeading - tmpCloseCopilot) > 200)
+                    if ((target - shownHeadingBug) > 200)
                     {
-                        step2 = ((currentHeading - tmpCloseCopilot) - 360) / copilotHeadingPlus;
+                        headingBugStep = ((target - shownHeadingBug) - 360) / headingBugTicksLeft;
                     }
                     else
                     {
-                        step2 = (currentHeading - tmpCloseCopilot) / copilotHeadingPlus;
+                        headingBugStep = (target - shownHeadingBug) / headingBugTicksLeft;
                     }
                 }
-                else if (currentHeading < tmpCloseCopilot)
+                else if (target < shownHeadingBug)
                 {
-                    if ((tmpCloseCopilot - currentHeading) > 200)
+                    if ((shownHeadingBug - target) > 200)
                     {
-                        step2 = (currentHeading + 360 - tmpCloseCopilot) / copilotHeadingPlus;
+                        headingBugStep = (target + 360 - shownHeadingBug) / headingBugTicksLeft;
                     }
                     else
                     {
-                        step2 = (currentHeading - tmpCloseCopilot) / copilotHeadingPlus;
+                        headingBugStep = (target - shownHeadingBug) / headingBugTicksLeft;
                     }
                 }
             }
             else
             {
-                copilotHeadingPlus = 0;
-                step2 = 0;
+                headingBugTicksLeft = 0;
+                headingBugStep = 0;
             }
 
             //
@@ -928,45 +924,45 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
             //
             if (pilotSideSelection == StringTable.ao(520905932))
             {
-                currentHeading = HSIData.data.CRSPilot;
+                target = HSIData.data.CRSPilot;
             }
             else
             {
-                currentHeading = HSIData.data.CRSCopilot;
+                target = HSIData.data.CRSCopilot;
             }
 
-            double tmpCloseCrsPilot = maxWashout.Value;
+            double shownCourse = course.Value;
 
-            if (currentHeading != tmpCloseCrsPilot)
+            if (target != shownCourse)
             {
-                pilotCourseHeadingPlus = stepCount;
-                if (currentHeading > tmpCloseCrsPilot)
+                courseTicksLeft = stepCount;
+                if (target > shownCourse)
                 {
-                    if ((currentHeading - tmpCloseCrsPilot) > 200)
+                    if ((target - shownCourse) > 200)
                     {
-                        step3 = ((currentHeading - tmpCloseCrsPilot) - 360) / pilotCourseHeadingPlus;
+                        courseStep = ((target - shownCourse) - 360) / courseTicksLeft;
                     }
                     else
                     {
-                        step3 = (currentHeading - tmpCloseCrsPilot) / pilotCourseHeadingPlus;
+                        courseStep = (target - shownCourse) / courseTicksLeft;
                     }
                 }
-                else if (currentHeading < tmpCloseCrsPilot)
+                else if (target < shownCourse)
                 {
-                    if ((tmpCloseCrsPilot - currentHeading) > 200)
+                    if ((shownCourse - target) > 200)
                     {
-                        step3 = (currentHeading + 360 - tmpCloseCrsPilot) / pilotCourseHeadingPlus;
+                        courseStep = (target + 360 - shownCourse) / courseTicksLeft;
                     }
                     else
                     {
-                        step3 = (currentHeading - tmpCloseCrsPilot) / pilotCourseHeadingPlus;
+                        courseStep = (target - shownCourse) / courseTicksLeft;
                     }
                 }
             }
             else
             {
-                pilotCourseHeadingPlus = 0;
-                step3 = 0;
+                courseTicksLeft = 0;
+                courseStep = 0;
             }
 
             //
@@ -976,67 +972,67 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
             {
                 // Raw deviation is scaled by 2.5 into slider units, with no wrap. Example: 1.2
                 // becomes 3.0.
-                currentHeading = HSIData.data.HDEFPilot * 2.5;
+                target = HSIData.data.HDEFPilot * 2.5;
             }
             else
             {
-                currentHeading = HSIData.data.HDEFCopilot * 2.5;
+                target = HSIData.data.HDEFCopilot * 2.5;
             }
 
-            double tmpCloseGsPilot = IlsVerticalDeviation.Value;
+            double shownDeviation = courseDeviation.Value;
 
             // Counters and steps are zeroed when already on target, so timerInstrument_Tick stops
             // moving the value.
-            if (currentHeading != tmpCloseGsPilot)
+            if (target != shownDeviation)
             {
-                pilotDevationPlus = stepCount;
+                deviationTicksLeft = stepCount;
                 // Deviation is linear, so it has no shortest-path handling, unlike the angular
                 // values.
-                step5 = (currentHeading - tmpCloseGsPilot) / pilotDevationPlus;
+                deviationStep = (target - shownDeviation) / deviationTicksLeft;
             }
             else
             {
-                pilotDevationPlus = 0;
-                step5 = 0;
+                deviationTicksLeft = 0;
+                deviationStep = 0;
             }
 
             //
             // ADF NEEDLE CONTROL
             //
-            currentHeading = NavigationData.data.ADF1Bearing;
+            target = NavigationData.data.ADF1Bearing;
 
-            double tmpCloseAdf = tCAS.Value;
+            double shownAdfBearing = adfNeedle.Value;
 
-            if (currentHeading != tmpCloseAdf)
+            if (target != shownAdfBearing)
             {
-                copilotCourseHeadingPlus = stepCount;
-                if (currentHeading > tmpCloseAdf)
+                adfTicksLeft = stepCount;
+                if (target > shownAdfBearing)
                 {
-                    if ((currentHeading - tmpCloseAdf) > 200)
+                    if ((target - shownAdfBearing) > 200)
                     {
-                        step4 = ((currentHeading - tmpCloseAdf) - 360) / copilotCourseHeadingPlus;
+                        adfStep = ((target - shownAdfBearing) - 360) / adfTicksLeft;
                     }
                     else
                     {
-                        step4 = (currentHeading - tmpCloseAdf) / copilotCourseHeadingPlus;
+                        adfStep = (target - shownAdfBearing) / adfTicksLeft;
                     }
                 }
-                else if (currentHeading < tmpCloseAdf)
+                else if (target < shownAdfBearing)
                 {
-                    if ((tmpCloseAdf - currentHeading) > 200)
+                    if ((shownAdfBearing - target) > 200)
                     {
-                        step4 = (currentHeading + 360 - tmpCloseAdf) / copilotCourseHeadingPlus;
+                        adfStep = (target + 360 - shownAdfBearing) / adfTicksLeft;
                     }
                     else
                     {
-                        step4 = (currentHeading - tmpCloseAdf) / copilotCourseHeadingPlus;
+                        adfStep = (target - shownAdfBearing) / adfTicksLeft;
                     }
                 }
             }
             else
             {
-                copilotCourseHeadingPlus = 0;
-                step4 = 0;
+                adfTicksLeft = 0;
+                adfStep = 0;
             }
 
             //
@@ -1053,11 +1049,11 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
 
             if (pilotSideSelection == StringTable.ao(520905932))
             {
-                ELEV.Value = HSIData.data.SRCPilot;
+                navSource.Value = HSIData.data.SRCPilot;
             }
             else if (pilotSideSelection == StringTable.ao(520905732))
             {
-                ELEV.Value = HSIData.data.SRCCopilot;
+                navSource.Value = HSIData.data.SRCCopilot;
             }
 
             nav1ID = NavigationData.data.N1ID;
@@ -1066,18 +1062,18 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
 
             // The label follows the source slider that was just set. Values other than 0, 1 or 2
             // keep the previous text.
-            setLabelNavModes(ELEV.Value);
+            setLabelNavModes(navSource.Value);
 
             //
             // PILOT/COPILOT DME CONTROL
             //
             if (pilotSideSelection == StringTable.ao(520905932))
             {
-                ASI.Value = HSIData.data.DMEPilot;
+                dme.Value = HSIData.data.DMEPilot;
             }
             else if (pilotSideSelection == StringTable.ao(520905732))
             {
-                ASI.Value = HSIData.data.DMECopilot;
+                dme.Value = HSIData.data.DMECopilot;
             }
 
             //
@@ -1098,14 +1094,14 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
             if (pilotSideSelection == StringTable.ao(520905932))
             {
                 // Distance is rounded to two decimals, then capped at 999.9 before it also feeds
-                // calculateVS.
-                mach.Value = setDisplayTo3(Math.Round(HSIData.data.DISPilot, 2));
-                calculateVS(speed, mach.Value);
+                // calculateTimeToStation.
+                distance.Value = setDisplayTo3(Math.Round(HSIData.data.DISPilot, 2));
+                calculateTimeToStation(speed, distance.Value);
             }
             else if (pilotSideSelection == StringTable.ao(520905732))
             {
-                mach.Value = setDisplayTo3(Math.Round(HSIData.data.DISCopilot, 2));
-                calculateVS(speed, mach.Value);
+                distance.Value = setDisplayTo3(Math.Round(HSIData.data.DISCopilot, 2));
+                calculateTimeToStation(speed, distance.Value);
             }
 
             if (GPSData.data.NAVID != gpsID)
@@ -1113,20 +1109,20 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
                 gpsID = GPSData.data.NAVID;
             }
 
-            if (FlightData.data.GroundSpeed != IlsHorizontalDeviation.Value)
+            if (FlightData.data.GroundSpeed != groundSpeed.Value)
             {
-                IlsHorizontalDeviation.Value = Conv.MPStoKNOTS(FlightData.data.GroundSpeed);
+                groundSpeed.Value = Conv.MPStoKNOTS(FlightData.data.GroundSpeed);
             }
 
             ButtonData.getButtonPress();
             // The press is consumed only when it is in the active side's list. Otherwise
             // removeButtonPress is not called and the press stays in ButtonData.
-            if (((IList<string>)s1LeftArraySwitches).Contains(ButtonData.data.ButtonPressed) && pilotSideSelection == StringTable.ao(520905932))
+            if (pilotSwitches.Contains(ButtonData.data.ButtonPressed) && pilotSideSelection == StringTable.ao(520905932))
             {
                 Switches(ButtonData.data.ButtonPressed);
                 ButtonData.removeButtonPress();
             }
-            else if (((IList<string>)s2RightArraySwitches).Contains(ButtonData.data.ButtonPressed) && pilotSideSelection == StringTable.ao(520905732))
+            else if (copilotSwitches.Contains(ButtonData.data.ButtonPressed) && pilotSideSelection == StringTable.ao(520905732))
             {
                 Switches(ButtonData.data.ButtonPressed);
                 ButtonData.removeButtonPress();
@@ -1176,7 +1172,7 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
     }
 
     //======================================================================
-    private void contextMenuStrip_setup_toggleCheckMark(object sender, EventArgs e)
+    private void contextMenuStrip_toolStripMenuItem_panelLock_CheckedChanged(object sender, EventArgs e)
     {
         // Also fires when loadData sets Checked, so the reset item matches the restored lock.
         if (contextMenuStrip_toolStripMenuItem_panelLock.Checked)
@@ -1259,7 +1255,7 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
         this.contextMenuStrip_toolStripMenuItem_configurePanel.Size = new System.Drawing.Size(181, 22);
         this.contextMenuStrip_toolStripMenuItem_configurePanel.Text = "Instrument Setup";
         this.contextMenuStrip_toolStripMenuItem_configurePanel.ToolTipText = "Open Setup Window";
-        this.contextMenuStrip_toolStripMenuItem_configurePanel.Click += new System.EventHandler(this.contextMenuStrip_setupMenu_saveIni);
+        this.contextMenuStrip_toolStripMenuItem_configurePanel.Click += new System.EventHandler(this.contextMenuStrip_toolStripMenuItem_configurePanel_Click);
         // 
         // contextMenuStrip_toolStripMenuItem_panelLock
         // 
@@ -1270,7 +1266,7 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
         this.contextMenuStrip_toolStripMenuItem_panelLock.Size = new System.Drawing.Size(181, 22);
         this.contextMenuStrip_toolStripMenuItem_panelLock.Text = "Instrument Lock";
         this.contextMenuStrip_toolStripMenuItem_panelLock.ToolTipText = "Locks Instrument at last position";
-        this.contextMenuStrip_toolStripMenuItem_panelLock.CheckedChanged += new System.EventHandler(this.contextMenuStrip_setup_toggleCheckMark);
+        this.contextMenuStrip_toolStripMenuItem_panelLock.CheckedChanged += new System.EventHandler(this.contextMenuStrip_toolStripMenuItem_panelLock_CheckedChanged);
         this.contextMenuStrip_toolStripMenuItem_panelLock.Click += new System.EventHandler(this.contextMenuStrip_panelLock_Apply);
         // 
         // contextMenuStrip_toolStripSeparator_2
@@ -1354,7 +1350,7 @@ public sealed class NavigationInstrumentForm : System.Windows.Forms.Form
     private bool hideToSimulator = true;
     private bool serialVisibility = true;
     private string pilotSideSelection = StringTable.ao(520905932);
-    private string iasTasDataSource = StringTable.ao(520905870);
+    private string headingSource = StringTable.ao(520905870);
 
     private string nav1ID = String.Empty;
     private string nav2ID = String.Empty;

@@ -72,7 +72,7 @@ namespace Utility
         public static int portRx = InstrumentSettings.interfacePortNumber + 1;
         public static IPEndPoint endPointRx = new IPEndPoint(ipAddrRx, portRx);
 
-        public static void sendInstrumentJ(string status)
+        public static void sendInstrumentStatus(string status)
         {
             UdpSender.Send(endPointRx, status);
         }
